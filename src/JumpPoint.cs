@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class JumpPoint : MonoBehaviour
+{
+    public Text tapTxt;
+    #region EVENT MONOBEHAVIOUR
+
+    // Use this for initialization
+    private void Start()
+    {
+        tag = "Jump Point";
+    }
+    #endregion
+    #region PHYSIC
+    public void BindData(int counting, float degreeOfParent)
+    {
+        // The tap hint shows only when counting is 0 or 1.
+        if (counting >= 2)
+        {
+            tapTxt.gameObject.SetActive(false);
+            return;
+        }
+        else
+        {
+            tapTxt.gameObject.SetActive(true);
+        }
+
+        if (degreeOfParent < 0)
+        {
+            // This negates the current X rather than setting it, so a second call with a negative
+            // angle moves the text back.
+            tapTxt.rectTransform.anchoredPosition = new Vector2(-tapTxt.rectTransform.anchoredPosition.x, tapTxt.rectTransform.anchoredPosition.y);
+        }
+    }
+    #endregion
+}

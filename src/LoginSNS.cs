@@ -1,0 +1,7 @@
+/// <summary>
+/// There is no None member, so default(LoginSNS) and unset fields mean FACEBOOK.
+/// </summary>
+public enum LoginSNS {
+    FACEBOOK,
+    GOOGLE
+}
