@@ -4,6 +4,7 @@ using System;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using DataManager;
 #if ITOP_MODULE_FACEBOOK
 using Facebook.Unity;
 #endif

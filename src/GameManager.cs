@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using DataManager;
 
 /// <summary>
 /// Persistent singleton that runs the music note, free spin and free gift countdowns in seconds and

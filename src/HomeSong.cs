@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using EnhancedUI.EnhancedScroller;
+using DataManager;
 
 /// <summary>
 /// Row view for one song in the list. Scroller cells are reused, so BindData sets every visible

@@ -6,6 +6,7 @@ using EazyTools.SoundManager;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using DG.Tweening;
+using DataManager;
 
 /// <summary>
 /// Expanded view of the selected song. It holds the favourite and play buttons and the ad-based

@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using SyncComponent;
 using System.Collections.Generic;
 using DG.Tweening;
 using EazyTools.SoundManager;
+using DataManager;
 
 public class LoadingScene : SingletonMono<LoadingScene>
 {

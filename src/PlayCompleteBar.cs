@@ -573,27 +573,3 @@ public class PoolElement {
         }
     }
 }
-
-/// <summary>
-/// Values are implicit ints in declaration order. Reordering or inserting entries changes the
-/// number of every later entry wherever it is serialized.
-/// </summary>
-public enum TypePoolObject {
-    NOTE_CIRCLE,
-    LINE_STRAIGHT,
-    LINE_STRAIGHT_MASK,
-    LINE_JUMP,
-    JUMP_BARRIER,
-    JUMP_EFFECT,
-    LONG_TAP,
-    LONG_TAP_JUMP_BARRIER,
-    COUNTER_JUMP,
-    COUNTER_LONG_TAP,
-    PICKUP_POINT_CIRCLE,
-    PICKUP_POINT_STAR,
-    PICKUP_MOVE,
-    PICKUP_MOVE_STAR,
-    CIRCLE_TUT,
-    CIRLE_RATE_HIT,
-    CIRCLE_EXPAND_EFFECT
-}

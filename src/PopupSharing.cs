@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using DataManager;
 
 /// <summary>
 /// Popup offering score or video sharing. Static access goes through _instance, which is set in

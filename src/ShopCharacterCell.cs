@@ -2,6 +2,7 @@ using EazyTools.SoundManager;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using DataManager;
 
 public class ShopCharacterCell : MonoBehaviour {
 

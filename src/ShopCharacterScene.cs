@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using DataManager;
 
 /// <summary>
 /// Shop screen state. CharacterSelected is -1 for the random choice, and the preview, unlock button

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using System.IO;
 using System;
 using System.Text;
+using DataManager;
 
 /// <summary>
 /// Shop preview for the four map themes (indices 0 to 3). Each Sprite and Vector2 array below is

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AssetCharacterCostData {
+    public int id;
+    public int cost;
+}

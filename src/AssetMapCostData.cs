@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AssetMapCostData {
+    public int id;
+    public int cost;
+}

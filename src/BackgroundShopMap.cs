@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BackgroundShopMap : SingletonMono<BackgroundShopMap>
+{
+    public void ChangeColor()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CameraShake : MonoBehaviour
+{
+    public void Active(float seconds, float strength)
+    {
+    }
+}

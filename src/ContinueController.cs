@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ContinueController : MonoBehaviour
+{
+    public static void CheckUnlockNextSong()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FreeGift : SingletonMono<FreeGift>
+{
+    public static bool isReady = false;
+
+    public void SetupDelegate()
+    {
+    }
+}

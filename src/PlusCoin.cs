@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlusCoin : MonoBehaviour
+{
+    public void UpdateValue(int value)
+    {
+    }
+}

@@ -1,0 +1,110 @@
+// Stand-in for the Unity engine's WWW: the HTTP request is made for real, at once, when the object is
+// made. Every https://*.example/ address is sent to the origin in GAME_WEB instead (the replacement
+// servers), file:// reads a local file, and with GAME_OFFLINE set every request fails. The answer is then
+// handed over at a simulated 1 MB a second of the game's clock, so progress rises while a yield waits on it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        const double BytesPerSecond = 1024 * 1024;
+        static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        readonly double _start;
+        readonly byte[] _bytes;
+
+        public string url { get; }
+        public string error { get; }
+        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
+
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            _start = Runtime.Clock;
+            try { _bytes = Fetch(url, postData, headers, out var err); error = err; }
+            catch (Exception e) { error = e.Message; _bytes = new byte[0]; }
+        }
+
+        /// <summary>Where an address is really sent: https://name.example/path goes to GAME_WEB + /path.</summary>
+        public static string Route(string url)
+        {
+            var web = Environment.GetEnvironmentVariable("GAME_WEB");
+            var m = Regex.Match(url, @"^https?://[^/]+\.example(/.*)?$");
+            if (m.Success && !string.IsNullOrEmpty(web)) return web.TrimEnd('/') + m.Groups[1].Value;
+            return url;
+        }
+
+        static byte[] Fetch(string url, byte[] postData, Dictionary<string, string> headers, out string error)
+        {
+            error = null;
+            if (url.StartsWith("file://"))
+            {
+                var path = Uri.UnescapeDataString(url.Substring("file://".Length));
+                if (File.Exists(path)) return File.ReadAllBytes(path);
+                error = "Cannot open file: " + path;
+                return new byte[0];
+            }
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_OFFLINE")))
+            {
+                error = "Cannot resolve destination host";
+                return new byte[0];
+            }
+            var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Route(url));
+            if (postData != null)
+            {
+                request.Content = new ByteArrayContent(postData);
+                if (headers != null)
+                    foreach (var h in headers)
+                        if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+            }
+            using (var response = _client.Send(request))
+            {
+                var bytes = response.Content.ReadAsByteArrayAsync().Result;
+                if (!response.IsSuccessStatusCode) { error = (int)response.StatusCode + " " + response.ReasonPhrase; return new byte[0]; }
+                return bytes;
+            }
+        }
+
+        double Handed => (Runtime.Clock - _start) * BytesPerSecond;
+        public bool isDone => error != null || Handed >= _bytes.Length;
+        public float progress => isDone ? 1f : (float)(Handed / _bytes.Length);
+        public override bool keepWaiting => !isDone;
+        public int bytesDownloaded => isDone ? _bytes.Length : (int)Handed;
+        public byte[] bytes => isDone ? _bytes : new byte[0];
+        public string text => Encoding.UTF8.GetString(bytes);
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+        public AudioClip GetAudioClip(bool threeD = false, bool stream = false) => AudioClip.FromMp3(Path.GetFileName(url), bytes);
+        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type) => GetAudioClip(threeD, stream);
+        public AudioClip audioClip => GetAudioClip();
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+        public void Dispose() { }
+    }
+
+    public enum AudioType { UNKNOWN, MPEG, WAV, OGGVORBIS }
+
+    public class WWWForm
+    {
+        readonly StringBuilder _body = new StringBuilder();
+        public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
+        public void AddField(string name, string value)
+        {
+            if (_body.Length > 0) _body.Append('&');
+            _body.Append(Uri.EscapeDataString(name)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
+        }
+        public void AddField(string name, int value) => AddField(name, value.ToString());
+        public byte[] data => Encoding.UTF8.GetBytes(_body.ToString());
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest { }
+}
