@@ -293,7 +293,9 @@ namespace UnityEngine
             while (_stack.Count > 0 && !Done)
             {
                 var top = _stack.Peek();
-                if (!top.MoveNext()) { _stack.Pop(); continue; }
+                bool more = top.MoveNext();
+                if (Done) return;
+                if (!more) { _stack.Pop(); continue; }
                 var y = top.Current;
                 if (y is IEnumerator nested) { _stack.Push(nested); continue; }
                 if (y is WaitForSeconds w) w.Due = Runtime.Clock + w.Seconds - 1e-9;
