@@ -10,6 +10,7 @@ public static class HomeSceneFile
         canvas.AddComponent<Canvas>();
         var camera = Make.Obj("Main Camera", (Transform)null, "MainCamera");
         camera.AddComponent<Camera>();
+        PopupsFile.Build(canvas);
         SettingsPopupFile.Build(canvas);
         HomeRewardsFile.Build(canvas);
     }

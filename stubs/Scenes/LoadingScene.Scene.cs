@@ -19,6 +19,7 @@ public static class LoadingSceneFile
         source.clip = Resources.Load<AudioClip>("Audio/Loading");
         music.SetActive(false);
 
+        PopupsFile.Build(canvas);
         var loading = Make.Obj("Loading Scene", canvas).AddComponent<LoadingScene>();
         loading.downloadTxt = text;
         loading.progressImg = bar.rectTransform;
