@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>Starts the game in this process as the start command does: the replacement servers, a data
 /// folder of its own, the host at "Loading". A restart keeps the data folder and starts afresh.</summary>
-public sealed class TestGame : IDisposable
+public sealed unsafe class TestGame : IDisposable
 {
     static readonly WebServer Server = new WebServer();
     readonly StringWriter _output = new StringWriter();
@@ -30,7 +30,7 @@ public sealed class TestGame : IDisposable
         Runtime.Reset();
         PlayerPrefs.Reload();
         foreach (var type in typeof(LoadingScene).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition && t.TypeInitializer != null))
-            type.TypeInitializer.Invoke(null, null);
+            ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
         Runtime.Output = _output;
         Host.Start();
     }
