@@ -13,6 +13,10 @@ namespace DataManager {
             return DataHelper.GetBool(KEY_FIRST_GIFT, false);
         }
 
+        public static void SetFirstGift(bool value) {
+            DataHelper.SetBool(KEY_FIRST_GIFT, value);
+        }
+
         public static bool GetShare() {
             return DataHelper.GetBool(KEY_SHARE, false);
         }

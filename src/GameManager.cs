@@ -78,12 +78,14 @@ public class GameManager : SingletonMono<GameManager>
                     _musicNote_cooldown = 0;
                     MusicNote_RecoverValue += 1;
 
-                    totalSeconds -= difference.TotalSeconds;
+                    // Example: 600 seconds stored and 2000 seconds away gives 2 notes (at 600 and
+                    // 1500 seconds) and leaves 400.
+                    totalSeconds -= DataTime.GetMusicNote_Cooldown();
 
                     if (totalSeconds > 0)
                     {
-                        MusicNote_RecoverValue += ((int)totalSeconds % 900);
-                        _musicNote_cooldown = (int)totalSeconds - (MusicNote_RecoverValue * 900);
+                        MusicNote_RecoverValue += ((int)totalSeconds / 900);
+                        _musicNote_cooldown = 900 - ((int)totalSeconds % 900);
                     }
                 }
                 else
