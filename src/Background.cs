@@ -1,8 +1,12 @@
 using UnityEngine;
 
+/// <summary>
+/// The Home theme colours. The UI colour index is the selected map (DataBackground.getColor()).
+/// </summary>
 public class Background : SingletonMono<Background>
 {
     [Header("Colors")]
+    public Color[] Color_UI;
     public Color Color_HomeSong_Line_Locked;
     public Color Color_Play_Button_Blue;
     public Color Color_Play_Button_Green;
@@ -12,6 +16,6 @@ public class Background : SingletonMono<Background>
 
     public Color getColorUI(int colorIndex)
     {
-        return Color.white;
+        return Color_UI[colorIndex];
     }
 }
