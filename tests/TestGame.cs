@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +31,14 @@ public sealed class TestGame : IDisposable
         Runtime.Reset();
         PlayerPrefs.Reload();
         foreach (var type in typeof(LoadingScene).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition && t.TypeInitializer != null))
-            type.TypeInitializer.Invoke(null, null);
+        {
+            // TypeInitializer.Invoke does not run an initializer a second time; a call from emitted code does.
+            var rerun = new DynamicMethod("Rerun", null, null, type.Module, true);
+            var il = rerun.GetILGenerator();
+            il.Emit(OpCodes.Call, type.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            rerun.Invoke(null, null);
+        }
         Runtime.Output = _output;
         Host.Start();
     }

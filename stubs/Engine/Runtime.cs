@@ -70,8 +70,8 @@ namespace UnityEngine
             foreach (var t in _timers.Where(t => t.Due <= Clock + 1e-9).ToArray())
             {
                 if (t.Repeat > 0) t.Due += t.Repeat; else _timers.Remove(t);
-                if (t.Owner != null && t.Owner._destroyed) { _timers.Remove(t); continue; }
-                if (t.Owner == null || t.Owner.isActiveAndEnabled) Safe(() => Invoke(t));
+                if (t.Owner is object && t.Owner._destroyed) { _timers.Remove(t); continue; }
+                if (t.Owner is null || t.Owner.isActiveAndEnabled) Safe(() => Invoke(t));
             }
             Safe(() => OnFrame?.Invoke());
             Safe(Physics2D.Step);

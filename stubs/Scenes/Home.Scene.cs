@@ -31,7 +31,7 @@ public static class HomeSceneFile
         {
             var player = Make.Obj("Song Manager");
             var songs = player.AddComponent<SongManager>();
-            songs.source = player.AddComponent<AudioSource>();
+            songs.source = player.GetComponent<AudioSource>();
             songs.sampler = player.AddComponent<AudioSampler>();
             songs.listener = player.AddComponent<AudioEventListener>();
         }
