@@ -1,10 +1,12 @@
 using UnityEngine;
 using DataManager;
+using EazyTools.SoundManager;
 
 /// <summary>
 /// The player's running values. Coin, MusicNote, CharacterSelected and the three settings are kept
 /// in PlayerPrefs, read afresh on every get, and mirrored by UserModel; CurrentMusicID and
 /// CurrentClip hold the song being previewed for this run only (-1 and null until one is chosen).
+/// Sound off silences the sound plug-in, from the start of a run on; music off mutes SongManager.
 /// </summary>
 public static class GameValue {
     private const string KEY_COIN = "value_coin";
@@ -12,6 +14,10 @@ public static class GameValue {
     private const string KEY_SETTING_MUSIC = "setting_music";
     private const string KEY_SETTING_SOUND = "setting_sound";
     private const string KEY_SETTING_VIBRATION = "setting_vibration";
+
+    static GameValue() {
+        ApplySound(SettingSoundAvailable);
+    }
 
     #region Wallet
     public static int Coin {
@@ -57,6 +63,9 @@ public static class GameValue {
         }
         set {
             DataHelper.SetSyncedBool(KEY_SETTING_MUSIC, true, value);
+            if (!SongManager.IsNull()) {
+                SongManager.Instance.source.volume = value ? 1 : 0;
+            }
         }
     }
 
@@ -66,6 +75,7 @@ public static class GameValue {
         }
         set {
             DataHelper.SetSyncedBool(KEY_SETTING_SOUND, true, value);
+            ApplySound(value);
         }
     }
 
@@ -76,6 +86,10 @@ public static class GameValue {
         set {
             DataHelper.SetSyncedBool(KEY_SETTING_VIBRATION, true, value);
         }
+    }
+
+    private static void ApplySound(bool available) {
+        SoundManager.globalSoundsVolume = SoundManager.globalUISoundsVolume = available ? 1f : 0f;
     }
     #endregion
 }

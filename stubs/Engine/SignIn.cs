@@ -62,6 +62,69 @@ namespace Google
     }
 }
 
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public interface IResult
+    {
+        string Error { get; }
+        bool Cancelled { get; }
+        IDictionary<string, object> ResultDictionary { get; }
+    }
+    public interface ILoginResult : IResult { }
+    public interface IGraphResult : IResult { }
+
+    class Result : ILoginResult, IGraphResult
+    {
+        public string Error { get; set; }
+        public bool Cancelled { get; set; }
+        public IDictionary<string, object> ResultDictionary { get; set; }
+    }
+
+    /// <summary>Answers at once. The session lasts until LogOut or the next Init (a new start of the game).</summary>
+    public static class FB
+    {
+        static Account _account;
+        public static bool IsInitialized { get; private set; }
+        public static bool IsLoggedIn => _account != null;
+
+        public static void Init(InitDelegate onInitComplete = null)
+        {
+            Debug.Log("FB.Init");
+            IsInitialized = true;
+            _account = null;
+            onInitComplete?.Invoke();
+        }
+
+        /// <summary>Signs in the account of GAME_FACEBOOK_USER; without one the login is cancelled.</summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            Debug.Log("FB.LogInWithReadPermissions: " + string.Join(",", permissions));
+            _account = Account.FromEnvironment("GAME_FACEBOOK_USER");
+            callback(_account == null ? new Result { Cancelled = true, Error = "no account signed in on this device" } : new Result());
+        }
+
+        public static void LogOut()
+        {
+            Debug.Log("FB.LogOut");
+            _account = null;
+        }
+
+        /// <summary>Answers "/me/picture..." with data.url (the avatar on GAME_WEB) and "/me..." with id, name, first_name, email.</summary>
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
+        {
+            Debug.Log("FB.API: " + query);
+            if (_account == null) { callback(new Result { Error = "not logged in" }); return; }
+            var result = query.StartsWith("/me/picture")
+                ? new Dictionary<string, object> { ["data"] = new Dictionary<string, object> { ["url"] = "https://avatars.example/avatar/" + _account.Id + ".png" } }
+                : new Dictionary<string, object> { ["id"] = _account.Id, ["name"] = _account.Name, ["first_name"] = _account.Name.Split(' ')[0], ["email"] = _account.Mail };
+            callback(new Result { ResultDictionary = result });
+        }
+    }
+}
+
 /// <summary>The account a sign-in stand-in signs in, read from a setting as "Name &lt;mail&gt;".</summary>
 public class Account
 {

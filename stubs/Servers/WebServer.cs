@@ -46,6 +46,7 @@ public partial class WebServer : IDisposable
     {
         var path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
         if (path.StartsWith("/game-assets/") && context.Request.HttpMethod == "GET") ServeFile(context, path.Substring(1));
+        else if (path.StartsWith("/user_data/") || path.StartsWith("/avatar/")) ServeSaveStore(context, path);
         else Reply(context, 404, "Not Found");
     }
 
