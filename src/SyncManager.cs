@@ -289,6 +289,7 @@ public static class SyncManager {
             CheckToken ();
             UserModel.Instance.time_updated = DateTime.Now.ToString ();
             UserModel.Instance.token = Token;
+            _model_from_server.token = Token;
             AwsS3Manager.Instance.PostDataSync (Email, () => {
                 UserModel.IsDataChanged = false;
             }, null);                    

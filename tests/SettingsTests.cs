@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using EazyTools.SoundManager;
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests : IDisposable
+{
+    const string Ann = "Ann Lee <ann@mail.example>";
+
+    public SettingsTests()
+    {
+        Environment.SetEnvironmentVariable("GAME_STORE_DIR", Directory.CreateTempSubdirectory("game-store").FullName);
+        Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", null);
+        Environment.SetEnvironmentVariable("GAME_GOOGLE_USER", null);
+        SyncManager.Email = null;
+    }
+
+    /// <summary>A restart in this process keeps static state, so what these tests change is put back.</summary>
+    public void Dispose()
+    {
+        SetUser(null);
+        SyncManager.Email = null;
+        SoundManager.globalSoundsVolume = SoundManager.globalUISoundsVolume = 1f;
+    }
+
+    static void SetUser(string account)
+    {
+        Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", account);
+        Environment.SetEnvironmentVariable("GAME_GOOGLE_USER", account);
+    }
+
+    static TestGame OpenSettings(TestGame game = null)
+    {
+        game ??= new TestGame();
+        Assert.True(game.WaitFor(() => game.Scene == "Home"));
+        game.Run("wait 0.1", "call SettingController.Appear");
+        return game;
+    }
+
+    static RateUI Rate => UnityEngine.Object.FindObjectOfType<RateUI>();
+
+    [Fact]
+    public void TogglesAreKeptAcrossStarts()
+    {
+        using var game = OpenSettings();
+        string output = game.Run("click Sound", "click Music", "click Vibration");
+        Assert.DoesNotContain("SoundManager.PlaySound", output);
+        Assert.DoesNotContain("Handheld.Vibrate", output);
+        Assert.Equal(0f, SoundManager.globalSoundsVolume);
+
+        game.Restart();
+        OpenSettings(game);
+        Assert.False(GameValue.SettingSoundAvailable || GameValue.SettingMusicAvailable || GameValue.SettingVibrationAvailable);
+        Assert.DoesNotContain("SoundManager.PlaySound", game.Run("click Music"));
+        Assert.Contains("Handheld.Vibrate", game.Run("click Vibration"));
+    }
+
+    [Fact]
+    public void FacebookSignInShowsNameAndAvatarAndLastsUntilLogOut()
+    {
+        SetUser(Ann);
+        using var game = OpenSettings();
+        game.Run("click Facebook", "wait 1");
+        Assert.Contains("Avatar Text: Welcome back, Ann Lee !", game.Screen());
+        Assert.True(File.Exists(FacebookManager.LocalPathAvatar()));
+
+        game.Restart();
+        OpenSettings(game);
+        Assert.Contains("Welcome back, Ann Lee !", game.Screen());
+        Assert.NotNull(UserLogin.Profile.Avatar);
+
+        game.Run("click Log Out", "click Yes", "wait 1");
+        Assert.Contains("Text: Google", game.Screen());
+        Assert.False(File.Exists(FacebookManager.LocalPathAvatar()));
+        game.Restart();
+        OpenSettings(game);
+        Assert.DoesNotContain("Welcome back", game.Screen());
+    }
+
+    [Fact]
+    public void SignInWithoutAccountFails()
+    {
+        using var game = OpenSettings();
+        game.Run("click Google", "wait 0.1");
+        Assert.Contains("Failed Login!", game.Screen());
+        game.Run("wait 3", "click Facebook");
+        Assert.Contains("Failed Login!", game.Screen());
+        Assert.False(UserLogin.Profile.IsValidToFakeLogin);
+    }
+
+    [Fact]
+    public void SignInOnAnotherDataFolderBringsTheSaveBack()
+    {
+        SetUser(Ann);
+        using (var first = OpenSettings())
+        {
+            GameValue.Coin = 120;
+            GameValue.MusicNote = 7;
+            DataManager.DataMusic.SetUnlock(2, true);
+            DataManager.DataMusic.SetFavorite(2, true);
+            DataManager.DataMusic.SetStarAchieved(2, 3);
+            first.Run("click Google", "wait 1");
+        }
+
+        using var second = OpenSettings();
+        second.Run("click Google", "wait 0.5");
+        Assert.Contains("Syncing your data...", second.Screen());
+        second.Run("wait 3");
+        Assert.Equal(120, GameValue.Coin);
+        Assert.Equal(7, GameValue.MusicNote);
+        Assert.True(DataManager.DataMusic.isUnlocked(2) && DataManager.DataMusic.isFavorite(2));
+        Assert.Equal(3, DataManager.DataMusic.GetStarAchieved(2));
+    }
+
+    [Fact]
+    public void ChangeAfterFirstSignInIsUploadedBySet()
+    {
+        SetUser(Ann);
+        using var game = OpenSettings();
+        game.Run("click Google", "wait 1");
+        GameValue.Coin = 55;
+        SyncManager.Set();
+        game.Run("wait 1");
+        var saved = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_STORE_DIR"), "ann@mail.example.json"));
+        Assert.Contains("\"coin\":55", saved);
+        Assert.False(UserModel.IsDataChanged);
+    }
+
+    [Fact]
+    public void FiveHeartsOpenTheStoreReview()
+    {
+        using var game = OpenSettings();
+        game.Run("click Rate Us");
+        Assert.Contains("Rate Title: LOVE US?", game.Screen());
+        Assert.Contains("Application.OpenURL: " + Constants.LinkStore_Android, game.Run("click Heart 5"));
+        Assert.Contains("Rate Title: THANK YOU!", game.Screen());
+    }
+
+    [Fact]
+    public void FewerHeartsOpenFeedbackThatMailsSupport()
+    {
+        using var game = OpenSettings();
+        game.Run("click Rate Us", "click Heart 4");
+        Assert.Contains("Rate Title: FEEDBACK", game.Screen());
+        Rate.mailInput.text = "ann@mail.example";
+        Rate.contentInput.text = "More songs";
+        Assert.Contains("Application.OpenURL: mailto:" + Constants.MailSupport, game.Run("click Send"));
+        Assert.Contains("Rate Title: THANK YOU!", game.Screen());
+    }
+
+    [Fact]
+    public void FeedbackWithEmptyOrInvalidMailIsNotSent()
+    {
+        using var game = OpenSettings();
+        game.Run("click Feedback");
+        Rate.mailInput.text = "";
+        Rate.contentInput.text = "More songs";
+        Assert.DoesNotContain("OpenURL", game.Run("click Send"));
+        Rate.mailInput.text = "ann@mail";
+        Assert.Contains("Mail Error: Email is invalid", game.Run("click Send"));
+        Assert.Contains("Rate Title: FEEDBACK", game.Screen());
+        Assert.True(Rate.SendButton.interactable);
+    }
+}
