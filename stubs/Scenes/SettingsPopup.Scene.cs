@@ -49,7 +49,6 @@ public static class SettingsPopupFile
         ui.Star3Button = Make.Button("Heart 3", rate.ratingGo, ui, "OnRate3Star");
         ui.Star4Button = Make.Button("Heart 4", rate.ratingGo, ui, "OnRate4Star");
         ui.Star5Button = Make.Button("Heart 5", rate.ratingGo, ui, "OnRate5Star");
-        Make.Button("Later", rate.ratingGo, rate, "Disappear", "Later");
         rate.feedbackGo = Make.Obj("Feedback Form", rate.Frame);
         ui.mailInput = Make.Add<InputField>("Mail Input", rate.feedbackGo);
         ui.contentInput = Make.Add<InputField>("Content Input", rate.feedbackGo);
