@@ -569,7 +569,7 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
       }
       else
       {
-        songPositionInBeatPrev = GameValue.CurrentClip.length - _listBeat[count];
+        songPositionInBeatPrev = _songDuration - _listBeat[count];
       }
     }
 

@@ -57,7 +57,7 @@ namespace UnityEngine
             Clock += FrameTime; FrameCount++;
             Safe(SceneManagement.SceneManager.ProcessPending);
             foreach (var c in SceneComponents(false).ToArray())
-                if (c is MonoBehaviour mb && c._awoken && !c._started && mb.isActiveAndEnabled && !c._destroyed)
+                if (c is MonoBehaviour mb && c._awoken && !c._started && mb.isActiveAndEnabled && !c._destroyed && !_destroyQueue.Contains(c))
                 {
                     c._started = true;
                     Safe(() => { if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e); });
