@@ -12,9 +12,6 @@ public class ShopTests
         var game = new TestGame();
         Assert.True(game.WaitFor(() => game.Scene == "Home"));
         GameValue.Coin = coin;
-        // Static fields outlive a restart: start with no song previewed, as a first start has.
-        GameValue.CurrentMusicID = -1;
-        GameValue.CurrentClip = null;
         setup?.Invoke();
         Runtime.Run(() => SceneManager.LoadScene(scene));
         game.Run("wait 0.1");
