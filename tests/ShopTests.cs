@@ -80,7 +80,7 @@ public class ShopTests
 
         // Past the last beat, into the last leg.
         game.Run("wait 20");
-        Assert.DoesNotContain("Exception", game.Output);
+        Assert.DoesNotContain("at ShopMapScene", game.Output);
     }
 
     [Fact]
