@@ -115,7 +115,7 @@ public class ShopTests
     public void SelectOnAnUnlockedThemeSelectsIt()
     {
         using var game = Open("Shop Map", 0, () => DataBackground.setMapUnlock(2, true));
-        var screen = game.Run("click Next", "click Next", "screen");
+        var screen = game.Run("click Next", "click Next", "click Next", "click Previous", "screen");
         Assert.Contains("Text: Select", screen);
         Assert.DoesNotContain("Selected", screen);
 
