@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Transform and RectTransform: a hierarchy whose world positions follow
-// from each level's position, Z rotation and scale. anchoredPosition is the local x and y (anchors and
-// pivot at the centre) and sizeDelta is the rect's size.
+// from each level's position, Z rotation and scale. anchoredPosition is the local x and y from the centre
+// of the parent's rect (anchors at the centre; the parent's pivot may be elsewhere) and sizeDelta is the
+// rect's size.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -121,7 +122,13 @@ namespace UnityEngine
         internal Vector2 _sizeDelta = new Vector2(100, 100);
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get => _sizeDelta; set => _sizeDelta = value; }
-        public Vector2 anchoredPosition { get => new Vector2(_localPosition.x, _localPosition.y); set => _localPosition = new Vector3(value.x, value.y, _localPosition.z); }
+        /// <summary>The parent rect's centre in the parent's local space: zero unless its pivot is off the centre.</summary>
+        Vector2 AnchorCentre => _parent is RectTransform p ? new Vector2((0.5f - p.pivot.x) * p._sizeDelta.x, (0.5f - p.pivot.y) * p._sizeDelta.y) : Vector2.zero;
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(_localPosition.x, _localPosition.y) - AnchorCentre;
+            set { var c = AnchorCentre; _localPosition = new Vector3(value.x + c.x, value.y + c.y, _localPosition.z); }
+        }
         public Vector3 anchoredPosition3D { get => _localPosition; set => _localPosition = value; }
         public Rect rect => new Rect(-_sizeDelta.x * pivot.x, -_sizeDelta.y * pivot.y, _sizeDelta.x, _sizeDelta.y);
         public void SetSizeWithCurrentAnchors(Axis axis, float size) => _sizeDelta = axis == Axis.Horizontal ? new Vector2(size, _sizeDelta.y) : new Vector2(_sizeDelta.x, size);
