@@ -59,14 +59,21 @@ public class PlayTests
         }
     }
 
+    /// <summary>Plays the whole song right, to the end of the win animation.</summary>
+    static void WinSong(TestGame game)
+    {
+        game.Run("tap");
+        PlayNodes(game, 0, Beats(game).Length - 1);
+        // The last leg runs to the song's end, 2.8 s on, then the win animation.
+        game.Run("wait 5");
+        Assert.Equal(PlayStatus.GAME_OVER, Status);
+    }
+
     [Fact]
     public void RightInputOnEveryBeatWinsWithThreeStarsAndUnlocksTheNextSong()
     {
         using var game = StartPlay();
-        game.Run("tap");
-        PlayNodes(game, 0, Beats(game).Length - 1);
-        game.Run("wait 4");
-        Assert.Equal(PlayStatus.GAME_OVER, Status);
+        WinSong(game);
         game.Run("click Home", "wait 0.5");
         Assert.Equal("Home", game.Scene);
         Assert.Equal(3, DataMusic.GetStarAchieved(0));
@@ -147,17 +154,54 @@ public class PlayTests
         var beats = Beats(game);
         game.Run("tap");
         PlayNodes(game, 0, 3);
-        game.Run("pause");
+        Assert.Contains("Everyplay.PauseRecording", game.Run("pause"));
         var map = GameObject.Find("Move Object").transform.localPosition;
         float time = SongTime;
         game.Run("wait 2", "resume", "wait 1");
         Assert.Equal(PlayStatus.PAUSE, Status);
         Assert.Equal(time, SongTime);
         Assert.Equal(map, GameObject.Find("Move Object").transform.localPosition);
-        game.Run("tap");
+        Assert.Contains("Everyplay.ResumeRecording", game.Run("tap"));
         PlayNodes(game, 3, 5);
         game.Run("wait 0.3");
         Assert.Equal(PlayStatus.PLAY, Status);
         Assert.True(SongTime > beats[4]);
+    }
+
+    [Fact]
+    public void TheFirstPlayRunsTheTutorialOnceAndTheSecondHasNone()
+    {
+        using var game = StartPlay(tutorialDone: false);
+        var beats = Beats(game);
+        game.Run("tap");
+        Assert.Equal(PlayStatus.TUTORIAL, Status);
+        Assert.Contains("25%", game.Screen());
+        // The song stops at the first node, with the hand, until its tap.
+        game.Run("wait 3");
+        Assert.InRange(SongTime, beats[0], beats[0] + 0.02f);
+        Assert.Equal("Hand Circle", SingletonMono<PlayScene>.Instance.tutHandCircleAnim.CurrentState);
+        PlayNodes(game, 0, beats.Length - 1);
+        game.Run("wait 5");
+        Assert.False(DataTutorial.GetTutorialPlay());
+        Assert.True(UserModel.Instance.is_done_tutorial);
+
+        game.Run("click Home", "wait 0.5");
+        LoadPlay(game);
+        game.Run("tap");
+        Assert.Equal(PlayStatus.PLAY, Status);
+        Assert.DoesNotContain("25%", game.Screen());
+    }
+
+    [Fact]
+    public void AWonRunOffersSharingItsScoreAndItsRecording()
+    {
+        using var game = StartPlay();
+        WinSong(game);
+        var video = game.Run("click Share Video");
+        string file = SingletonMono<VideoRecorder>.Instance.FilePath;
+        Assert.True(File.Exists(file));
+        Assert.Contains("Everyplay.PlayLastRecording: " + file, video);
+        Runtime.Run(() => PopupSharing.Activate());
+        Assert.Contains("NativeShare.Share: subject=\"Dancing Balls\" text=\"Are you better than me at this game?", game.Run("click Share Score"));
     }
 }
