@@ -535,7 +535,8 @@ public class PlayScene : SingletonMono<PlayScene>
         PoolElement pickup = CreateTransformPool(indexStar > 0 ? TypePoolObject.PICKUP_POINT_STAR : TypePoolObject.PICKUP_POINT_CIRCLE, position, 0);
         pickup.IndexStar = indexStar;
         pickup.BeatID = index;
-        _pickupStars[indexStar] = pickup;
+        if (indexStar > 0)
+            _pickupStars[indexStar] = pickup;
     }
 
     /// <summary>
