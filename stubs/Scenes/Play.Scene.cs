@@ -2,6 +2,7 @@
 // characters, the effects) and the Resources prefabs its scripts load. Path pieces have their pivot at
 // the start of the piece, so a child anchored half a piece below the centre sits at the piece's start.
 using AudioVisualizer;
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,13 +82,8 @@ public static class PlaySceneFile
         play.continueController = continuePopup;
         play.tutHandCircleAnim = handAnimator;
         play.handTutorial = handTutorial;
-        play.preCharacter = new GameObject[Constants.CharacterTotal];
-        play.CharacterScale = new float[Constants.CharacterTotal];
-        for (int i = 0; i < Constants.CharacterTotal; i++)
-        {
-            play.preCharacter[i] = Runtime.MakePrefab(BuildCharacter(i));
-            play.CharacterScale[i] = 1f;
-        }
+        play.preCharacter = ShopCharacterFile.Characters();
+        play.CharacterScale = Enumerable.Repeat(1f, Constants.CharacterTotal).ToArray();
         play.preLineStraight = Runtime.MakePrefab(Piece("Line", LINE, true));
         var mask = Piece("Line Mask", LINE, true);
         mask.AddComponent<Mask>();
@@ -187,27 +183,6 @@ public static class PlaySceneFile
             win.Notes[i] = Make.Image("Note " + i, win.gameObject).gameObject;
         }
         return win.gameObject;
-    }
-
-    /// <summary>A character: its win state sends the music note effect and three counts, the last
-    /// of which ends it.</summary>
-    static GameObject BuildCharacter(int id)
-    {
-        var go = Make.Obj("Character " + id);
-        var character = go.AddComponent<Character>();
-        go.AddComponent<Animator>().RegisterState("Character Win",
-            (0.3f, "ShowMusicNoteWinEffect"), (0.5f, "CountWinAnimation"), (1f, "CountWinAnimation"), (1.5f, "CountWinAnimation"));
-        character.shadow = Make.Image("Shadow", go).gameObject;
-        var physics = Make.Obj("Physics", go);
-        character.physics = physics.AddComponent<CharacterPhysics>();
-        physics.AddComponent<CircleCollider2D>().radius = 20;
-        physics.AddComponent<Rigidbody2D>();
-        character.shape = Make.Image("Shape", go, 40, 40).gameObject;
-        character.shape.AddComponent<Animator>();
-        character.moveFx = new[] { Make.Add<ParticleSystem>("Move Fx", go).gameObject };
-        character.moveFx[0].AddComponent<ParticleSystemRenderer>();
-        character.trail = Make.Add<TrailRenderer>("Trail", go);
-        return go;
     }
 
     static GameObject BuildCompleteBar(GameObject ui)

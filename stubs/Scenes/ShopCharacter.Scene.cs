@@ -47,7 +47,8 @@ public static class ShopCharacterFile
         cell.priceTxt = Make.Text("Price", go, id == -1 ? "Random" : "");
     }
 
-    /// <summary>The character prefabs, by ID.</summary>
+    /// <summary>The character prefabs, by ID, for this scene and "Play"; the win state sends the music
+    /// note effect and three counts, the last of which ends it.</summary>
     public static GameObject[] Characters()
     {
         return Enumerable.Range(0, Count).Select(id => Runtime.MakePrefab(Character(id, true).gameObject)).ToArray();
@@ -61,7 +62,7 @@ public static class ShopCharacterFile
     {
         var root = Make.Obj("Character #" + id);
         var character = root.AddComponent<Character>();
-        root.AddComponent<Animator>().RegisterState("Character Win",
+        root.AddComponent<Animator>().RegisterState("Character Win", (0.3f, "ShowMusicNoteWinEffect"),
             (0.5f, "CountWinAnimation"), (1f, "CountWinAnimation"), (1.5f, "CountWinAnimation"));
         character.shadow = Make.Image("Shadow", root).gameObject;
         if (physics)
