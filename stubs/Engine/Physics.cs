@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's 2D physics, triggers only: each frame, every enabled collider on an
 // active object with a Rigidbody2D is tested against the other enabled colliders in world space (from the
 // transforms); a new overlap sends OnTriggerEnter2D to both objects' scripts, an ended one (also by
-// disabling, deactivating or destroying) OnTriggerExit2D.
+// disabling, deactivating or destroying) OnTriggerExit2D. An inactive object's scripts get no message.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,7 +68,7 @@ namespace UnityEngine
 
         static void Send(GameObject go, string message, Collider2D other)
         {
-            if (go._destroyed) return;
+            if (go._destroyed || !go.activeInHierarchy) return;
             foreach (var c in go._components.ToArray())
                 if (c is MonoBehaviour mb && !c._destroyed && c._awoken) Runtime.Call(mb, message, other);
         }
