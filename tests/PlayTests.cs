@@ -76,6 +76,9 @@ public class PlayTests
         WinSong(game);
         game.Run("click Home", "wait 0.5");
         Assert.Equal("Home", game.Scene);
+        var home = game.Screen();
+        Assert.Contains("Accuracy 100%", home);
+        Assert.DoesNotContain("FREE UNLOCK", home);
         Assert.Equal(3, DataMusic.GetStarAchieved(0));
         Assert.Equal(100, DataMusic.GetSongAccuracy(0));
         Assert.True(DataMusic.isUnlocked(1));

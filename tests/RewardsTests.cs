@@ -57,6 +57,19 @@ public class RewardsTests
     }
 
     [Fact]
+    public void SpinOfCoinsAddsThemWithTheirPlus()
+    {
+        using var game = HomeWithFirstGift();
+        Constants.SpinRollRatio_Coin_500 = 1000000;
+        game.Run("wait 600");
+
+        game.Run("click Free Spin Button");
+        Assert.True(game.WaitFor(() => GameValue.Coin == 500, 3));
+        Assert.Contains("+500", game.Screen());
+        Assert.Contains("Coin Text: 500", game.Run("wait 1", "screen"));
+    }
+
+    [Fact]
     public void SpinWithEveryCharacterUnlockedIsAMiss()
     {
         using var game = HomeWithFirstGift();
