@@ -37,6 +37,10 @@ public class ShopTests
         Assert.DoesNotContain("Price: 600", game.Screen());
         game.Run("click Back", "wait 0.1");
         Assert.Equal("Home", game.Scene);
+        GameValue.MusicNote = 1;
+        game.Run("click Play", "wait 0.5");
+        Assert.Equal("Play", game.Scene);
+        Assert.Equal(3, PlayCompleteBar.CharacterID);
     }
 
     [Fact]
@@ -122,7 +126,9 @@ public class ShopTests
         game.Run("click Unlock");
         Assert.Equal(2, DataBackground.getMapSelected());
         Assert.Contains("Text: Selected", game.Screen());
-        game.Run("click Home", "wait 0.1");
+        game.Run("click Home", "wait 1.5");
         Assert.Equal("Home", game.Scene);
+        var row = UnityEngine.Object.FindObjectOfType<HomeSongSelected>();
+        Assert.Equal(SingletonMono<Background>.Instance.getColorUI(2), row.topLine.color);
     }
 }
