@@ -6,18 +6,16 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LeanTweenType { notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeOutBack, easeInBack, easeOutBounce, easeInOutSine, easeOutSine, easeInSine, easeOutElastic, punch }
+public enum LeanTweenType { linear, easeOutBack }
 
 public class LTDescr
 {
     internal GameObject Target;
-    internal Func<float, bool> Apply;
+    internal Action<float> Apply;
     internal float Duration, Elapsed;
     internal bool Loop, Started;
     internal Action StartAction;
     internal Action Complete;
-    internal Action<object> CompleteParam;
-    internal object CompleteParamValue;
     internal Action<float> Update;
     public float delay;
     public int id;
@@ -25,14 +23,10 @@ public class LTDescr
     public bool useRecursion = true;
 
     public LTDescr setOnComplete(Action onComplete) { Complete = onComplete; return this; }
-    public LTDescr setOnComplete(Action<object> onComplete, object param) { CompleteParam = onComplete; CompleteParamValue = param; return this; }
     public LTDescr setOnUpdate(Action<float> onUpdate) { Update = onUpdate; return this; }
     public LTDescr setEase(LeanTweenType ease) => this;
     public LTDescr setLoopClamp() { Loop = true; return this; }
-    public LTDescr setLoopClamp(int loops) { Loop = true; return this; }
     public LTDescr setRecursive(bool recursive) { useRecursion = recursive; return this; }
-    public LTDescr setDelay(float d) { delay = d; return this; }
-    public LTDescr setIgnoreTimeScale(bool ignore) => this;
 }
 
 public static class LeanTween
@@ -66,7 +60,6 @@ public static class LeanTween
                 if (t.Loop) { t.Elapsed = 0; continue; }
                 _tweens.Remove(t);
                 t.Complete?.Invoke();
-                t.CompleteParam?.Invoke(t.CompleteParamValue);
             }
         }
     }
@@ -78,7 +71,7 @@ public static class LeanTween
         var d = new LTDescr { Target = go, Duration = time, id = _nextId++ };
         T from = default;
         d.StartAction = () => from = get();
-        d.Apply = r => { set(lerp(from, to, r)); return true; };
+        d.Apply = r => set(lerp(from, to, r));
         _tweens.Add(d);
         return d;
     }
@@ -87,8 +80,6 @@ public static class LeanTween
 
     public static LTDescr scale(GameObject go, Vector3 to, float time) => AddV(go, time, () => go.transform.localScale, v => go.transform.localScale = v, to);
     public static LTDescr scale(RectTransform rt, Vector3 to, float time) => scale(rt.gameObject, to, time);
-    public static LTDescr move(GameObject go, Vector3 to, float time) => AddV(go, time, () => go.transform.position, v => go.transform.position = v, to);
-    public static LTDescr move(RectTransform rt, Vector3 to, float time) => AddV(rt.gameObject, time, () => rt.anchoredPosition3D, v => rt.anchoredPosition3D = v, to);
     /// <summary>Along a cubic Bezier path given as start, two control points and end.</summary>
     public static LTDescr move(GameObject go, Vector3[] path, float time) => AddF(go, time, () => 0f, r =>
     {
@@ -99,20 +90,7 @@ public static class LeanTween
     public static LTDescr moveLocalX(GameObject go, float to, float time) => AddF(go, time, () => go.transform.localPosition.x, x => { var p = go.transform.localPosition; go.transform.localPosition = new Vector3(x, p.y, p.z); }, to);
     public static LTDescr moveLocalY(GameObject go, float to, float time) => AddF(go, time, () => go.transform.localPosition.y, y => { var p = go.transform.localPosition; go.transform.localPosition = new Vector3(p.x, y, p.z); }, to);
     public static LTDescr moveLocalZ(GameObject go, float to, float time) => AddF(go, time, () => go.transform.localPosition.z, z => { var p = go.transform.localPosition; go.transform.localPosition = new Vector3(p.x, p.y, z); }, to);
-    public static LTDescr moveY(GameObject go, float to, float time) => AddF(go, time, () => go.transform.position.y, y => { var p = go.transform.position; go.transform.position = new Vector3(p.x, y, p.z); }, to);
-    public static LTDescr rotateZ(GameObject go, float to, float time)
-    {
-        float from = 0;
-        var d = AddF(go, time, () => from = go.transform.localEulerAngles.z, z => { var e = go.transform.localEulerAngles; go.transform.localEulerAngles = new Vector3(e.x, e.y, z); }, to);
-        return d;
-    }
-    public static LTDescr rotateAround(GameObject go, Vector3 axis, float add, float time)
-    {
-        float start = 0;
-        return AddF(go, time, () => { start = go.transform.localEulerAngles.z; return 0f; }, a => { var e = go.transform.localEulerAngles; go.transform.localEulerAngles = new Vector3(e.x, e.y, start + a * Mathf.Sign(axis.z == 0 ? 1 : axis.z)); }, add);
-    }
-    public static LTDescr value(GameObject go, float from, float to, float time) => AddF(go, time, () => from, v => { }, to);
-    public static LTDescr value(GameObject go, Action<float> callOnUpdate, float from, float to, float time) => AddF(go, time, () => from, callOnUpdate, to);
+    public static LTDescr rotateZ(GameObject go, float to, float time) => AddF(go, time, () => go.transform.localEulerAngles.z, z => { var e = go.transform.localEulerAngles; go.transform.localEulerAngles = new Vector3(e.x, e.y, z); }, to);
 
     static IEnumerable<Graphic> Graphics(GameObject go, bool recursive) =>
         recursive ? go.GetComponentsInChildren<Graphic>(true) : go.GetComponents<Graphic>();
@@ -122,12 +100,8 @@ public static class LeanTween
     {
         LTDescr d = null;
         var from = new Dictionary<Graphic, float>();
-        d = AddF(go, time, () => { foreach (var g in Graphics(go, d.useRecursion)) from[g] = g.color.a; return 0f; }, r =>
-        {
-            foreach (var kv in from) { var c = kv.Key.color; kv.Key.color = new Color(c.r, c.g, c.b, kv.Value + (to - kv.Value) * r); }
-            var group = go.GetComponent<CanvasGroup>();
-            if (group != null && from.Count == 0) group.alpha = to * r + group.alpha * (1 - r);
-        }, 1f);
+        d = AddF(go, time, () => { foreach (var g in Graphics(go, d.useRecursion)) from[g] = g.color.a; return 0f; },
+            r => { foreach (var kv in from) { var c = kv.Key.color; kv.Key.color = new Color(c.r, c.g, c.b, kv.Value + (to - kv.Value) * r); } }, 1f);
         return d;
     }
     public static LTDescr alphaCanvas(CanvasGroup group, float to, float time) => AddF(group.gameObject, time, () => group.alpha, a => group.alpha = a, to);
@@ -145,62 +119,27 @@ public static class LeanTween
             r => { foreach (var kv in from) kv.Key.color = Color.Lerp(kv.Value, to, r); }, 1f);
         return d;
     }
-    public static LTDescr delayedCall(float delayTime, Action callback) => delayedCall(null, delayTime, callback);
-    public static LTDescr delayedCall(GameObject go, float delayTime, Action callback)
-    {
-        var holder = go ?? LeanTweenHolder;
-        return AddF(holder, delayTime, () => 0f, v => { }, 1f).setOnComplete(callback);
-    }
-    static GameObject _holder;
-    static GameObject LeanTweenHolder
-    {
-        get
-        {
-            if (_holder == null) { _holder = new GameObject("~LeanTween"); UnityEngine.Object.DontDestroyOnLoad(_holder); }
-            return _holder;
-        }
-    }
-
     public static void cancel(GameObject go) => _tweens.RemoveAll(t => t.Target == (object)go);
     public static void cancel(RectTransform rt) => cancel(rt.gameObject);
-    public static void cancel(GameObject go, bool callOnComplete) => cancel(go);
     public static void cancel(int uniqueId) => _tweens.RemoveAll(t => t.id == uniqueId);
-    public static void cancel(GameObject go, int uniqueId) => cancel(uniqueId);
-    public static void cancelAll() => _tweens.Clear();
     public static bool isTweening(GameObject go) => _tweens.Any(t => t.Target == (object)go);
     public static bool isTweening(RectTransform rt) => isTweening(rt.gameObject);
     public static bool isTweening(int uniqueId) => _tweens.Any(t => t.id == uniqueId);
-    public static void pause(GameObject go) { }
-    public static void resume(GameObject go) { }
 }
 
 namespace DG.Tweening
 {
-    public class Tweener
-    {
-        internal LTDescr Descr;
-        public Tweener OnComplete(Action action) { Descr.setOnComplete(action); return this; }
-        public Tweener SetEase(Ease ease) => this;
-    }
-    public enum Ease { Linear, OutQuad, InQuad, InOutQuad, OutBack }
-
     public static class DOTween
     {
-        public static int Kill(object target, bool complete = false)
+        public static void Kill(object target)
         {
-            if (target is Transform t) { LeanTween.cancel(t.gameObject); return 1; }
-            if (target is GameObject go) { LeanTween.cancel(go); return 1; }
-            return 0;
+            if (target is Transform t) LeanTween.cancel(t.gameObject);
         }
     }
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration) =>
-            new Tweener { Descr = LeanTween.moveLocalZ(target.gameObject, endValue, duration) };
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener { Descr = LeanTween.moveLocal(target.gameObject, endValue, duration) };
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener { Descr = LeanTween.scale(target.gameObject, endValue, duration) };
+        public static void DOLocalMoveZ(this Transform target, float endValue, float duration) =>
+            LeanTween.moveLocalZ(target.gameObject, endValue, duration);
     }
 }

@@ -47,21 +47,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiator.Copy(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiator.Copy(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var copy = (T)Instantiator.Copy(original, null);
-            var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.localEulerAngles = rotation.eulerAngles; }
-            return copy;
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var copy = (T)Instantiator.Copy(original, parent);
-            var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.localEulerAngles = rotation.eulerAngles; }
-            return copy;
-        }
-
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type)
         {
@@ -89,16 +74,10 @@ namespace UnityEngine
             _components.Add(t);
             Runtime.Roots.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var c in components) AddComponent(c);
-        }
-
         public Transform transform => (Transform)_components[0];
         public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => !_destroyed && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic;
         public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
@@ -129,21 +108,13 @@ namespace UnityEngine
             foreach (var c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type) => _components.FirstOrDefault(c => !c._destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)transform.FindInChildren(typeof(T), includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.AllInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent(typeof(T)); if (c != null) return (T)(object)c; }
-            return default;
-        }
-        public bool CompareTag(string t) => tag == t;
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName)
         {
             foreach (var c in _components.ToArray())
-                if (c is MonoBehaviour mb && !c._destroyed) Runtime.Call(mb, methodName, value);
+                if (c is MonoBehaviour mb && !c._destroyed) Runtime.Call(mb, methodName);
         }
 
         public static GameObject Find(string name)
@@ -157,11 +128,8 @@ namespace UnityEngine
             foreach (var t in Runtime.SceneTransforms(false)) if (t.gameObject.tag == tag) return t.gameObject;
             return null;
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Runtime.SceneTransforms(false).Where(t => t.gameObject.tag == tag).Select(t => t.gameObject).ToArray();
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
@@ -171,12 +139,6 @@ namespace UnityEngine
         public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
     }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
 
     public class Component : Object
     {
@@ -188,12 +150,8 @@ namespace UnityEngine
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string t) => _gameObject.tag == t;
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _gameObject.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -214,7 +172,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout;
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -224,11 +181,6 @@ namespace UnityEngine
             _coroutines.Add(co);
             co.Step();
             return co;
-        }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
         public void StopCoroutine(Coroutine co) { if (co != null) { co.Stop(); _coroutines.Remove(co); } }
         public void StopCoroutine(IEnumerator routine)
@@ -245,9 +197,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Runtime.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Runtime.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Copies a GameObject tree with its components and field values; references into the copied tree point into the copy.</summary>

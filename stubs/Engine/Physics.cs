@@ -11,21 +11,11 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger = true;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         internal bool Live => !_destroyed && enabled && gameObject.activeInHierarchy && !gameObject._asset;
     }
     public class BoxCollider2D : Collider2D { public Vector2 size = new Vector2(1, 1); }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public class Rigidbody2D : Component
-    {
-        public RigidbodyType2D bodyType = RigidbodyType2D.Kinematic;
-        public bool isKinematic = true;
-        public float gravityScale;
-        public Vector2 velocity;
-        public bool simulated = true;
-    }
+    public class Rigidbody2D : Component { }
 
     public static class Physics2D
     {
@@ -39,7 +29,7 @@ namespace UnityEngine
             foreach (var body in all)
             {
                 var rb = body.gameObject.GetComponent<Rigidbody2D>();
-                if (rb == null || !rb.simulated) continue;
+                if (rb == null) continue;
                 foreach (var other in all)
                     if (other.gameObject != body.gameObject && Overlap(body, other)) now.Add((body, other));
             }

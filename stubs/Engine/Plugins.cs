@@ -52,7 +52,6 @@ namespace PathologicalGames
             t.gameObject.SetActive(true);
             return t;
         }
-        public Transform Spawn(Transform prefab, Vector3 position, Quaternion rotation) { var t = Spawn(prefab); t.position = position; return t; }
         public void Despawn(Transform instance)
         {
             if (instance == null) return;
@@ -65,8 +64,6 @@ namespace PathologicalGames
             }
             else Destroy(instance.gameObject);
         }
-        public void DespawnAll() { foreach (var t in _prefabOf.Keys.ToArray()) if (t != null && t.gameObject.activeSelf) Despawn(t); }
-        public bool IsSpawned(Transform instance) => instance != null && _prefabOf.ContainsKey(instance) && instance.gameObject.activeSelf;
     }
 
     public class SpawnPoolsDict : Dictionary<string, SpawnPool>
@@ -87,12 +84,7 @@ namespace PathologicalGames
 
 namespace AudioVisualizer
 {
-    public class AudioSampler : MonoBehaviour
-    {
-        public static AudioSampler instance;
-        public List<AudioSource> audioSources = new List<AudioSource>();
-        void Awake() => instance = this;
-    }
+    public class AudioSampler : MonoBehaviour { }
 
     /// <summary>Raises OnBeat while its AudioSource (on the same object) plays: once at each whole
     /// multiple of BeatInterval seconds of the song's time.</summary>
@@ -124,11 +116,7 @@ namespace EnhancedUI.EnhancedScroller
 
     public class EnhancedScrollerCellView : MonoBehaviour
     {
-        public string cellIdentifier;
         public int cellIndex;
-        public int dataIndex;
-        public bool active;
-        public virtual void RefreshCellView() { }
     }
 
     /// <summary>A list that asks its delegate for every cell and stacks them under its container, top down.</summary>
@@ -140,7 +128,6 @@ namespace EnhancedUI.EnhancedScroller
         public float ScrollPosition;
         readonly List<EnhancedScrollerCellView> _cells = new List<EnhancedScrollerCellView>();
 
-        public int NumberOfCells => Delegate?.GetNumberOfCells(this) ?? 0;
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab)
         {
             var cell = Instantiate(cellPrefab.gameObject, container != null ? container : transform).GetComponent<EnhancedScrollerCellView>();
@@ -156,7 +143,7 @@ namespace EnhancedUI.EnhancedScroller
             for (int i = 0; i < n; i++)
             {
                 var cell = Delegate.GetCellView(this, i, i);
-                cell.dataIndex = i; cell.cellIndex = i; cell.active = true;
+                cell.cellIndex = i;
                 float size = Delegate.GetCellViewSize(this, i);
                 cell.transform.localPosition = new Vector3(0, -y - size / 2, 0);
                 y += size + spacing;
@@ -164,8 +151,6 @@ namespace EnhancedUI.EnhancedScroller
                 _cells.Add(cell);
             }
         }
-        public void RefreshActiveCellViews() { foreach (var c in _cells) if (c != null) c.RefreshCellView(); }
-        public EnhancedScrollerCellView GetCellViewAtDataIndex(int dataIndex) => _cells.FirstOrDefault(c => c != null && c.dataIndex == dataIndex);
         public void JumpToDataIndex(int dataIndex, float scrollerOffset = 0, float cellOffset = 0, bool useSpacing = true) => ScrollPosition = dataIndex;
     }
 }
@@ -203,12 +188,10 @@ public static class Everyplay
 /// <summary>The system share sheet: prints what it is asked to share.</summary>
 public class NativeShare
 {
-    string _subject = "", _text = "", _file;
+    string _subject = "", _text = "";
     public NativeShare SetSubject(string subject) { _subject = subject; return this; }
     public NativeShare SetText(string text) { _text = text; return this; }
-    public NativeShare AddFile(string path, string mime = null) { _file = path; return this; }
-    public NativeShare SetTitle(string title) => this;
-    public void Share() => Debug.Log($"NativeShare.Share: subject=\"{_subject}\" text=\"{_text}\"" + (_file != null ? " file=" + _file : ""));
+    public void Share() => Debug.Log($"NativeShare.Share: subject=\"{_subject}\" text=\"{_text}\"");
 }
 
 namespace Assets.SimpleAndroidNotifications

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop. Time is simulated: frames of 1/60 s, run as fast as the
 // machine goes. A frame: pending scene load; Start for new components; Update; coroutines; Invoke; tweens;
-// 2D triggers; animation events; LateUpdate; destruction at the frame's end; then the Task continuations
+// 2D triggers and animation events; destruction at the frame's end; then the Task continuations
 // the scripts started, on this same thread.
 using System;
 using System.Collections;
@@ -75,8 +75,6 @@ namespace UnityEngine
             }
             Safe(() => OnFrame?.Invoke());
             Safe(Physics2D.Step);
-            foreach (var c in SceneComponents(false).ToArray())
-                if (c is MonoBehaviour mb && c._started && mb.isActiveAndEnabled) Safe(() => Call(mb, "LateUpdate"));
             Safe(FlushDestroy);
             Safe(_scheduler.Drain);
         }
@@ -94,7 +92,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             _timers.Add(new Timer { Owner = owner, Method = method, Due = Clock + Math.Max(time, 0), Repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => _timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => _timers.Any(t => t.Owner == (object)owner && t.Method == method);
 
         #region Messages
         static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
@@ -321,8 +318,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float Seconds; internal double Due;
@@ -334,21 +329,5 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly double _due;
-        public WaitForSecondsRealtime(float seconds) { _due = Runtime.Clock + seconds - 1e-9; }
-        public override bool keepWaiting => Runtime.Clock < _due;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _f; public WaitUntil(Func<bool> f) { _f = f; }
-        public override bool keepWaiting => !_f();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _f; public WaitWhile(Func<bool> f) { _f = f; }
-        public override bool keepWaiting => _f();
     }
 }

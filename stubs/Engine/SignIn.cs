@@ -14,7 +14,6 @@ namespace Google
     {
         public string WebClientId;
         public bool RequestIdToken;
-        public bool RequestEmail = true;
         public bool UseGameSignIn;
     }
 
@@ -23,7 +22,6 @@ namespace Google
         public string DisplayName { get; internal set; }
         public string Email { get; internal set; }
         public string GivenName { get; internal set; }
-        public string FamilyName { get; internal set; }
         public string UserId { get; internal set; }
         public string IdToken { get; internal set; }
         public Uri ImageUrl { get; internal set; }

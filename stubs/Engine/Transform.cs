@@ -26,7 +26,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
         public Vector3 localEulerAngles { get => _localEuler; set => _localEuler = new Vector3(Norm(value.x), Norm(value.y), Norm(value.z)); }
-        public Quaternion localRotation { get => Quaternion.Euler(_localEuler); set => localEulerAngles = value.eulerAngles; }
         static float Norm(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 
         public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
@@ -35,7 +34,6 @@ namespace UnityEngine
             get => _parent == null ? _localEuler : _parent.eulerAngles + _localEuler;
             set => localEulerAngles = _parent == null ? value : value - _parent.eulerAngles;
         }
-        public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
 
         public Vector3 position
         {
@@ -60,8 +58,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public void Translate(Vector3 v) => _localPosition += v;
-        public void Rotate(float x, float y, float z) => localEulerAngles = _localEuler + new Vector3(x, y, z);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -87,7 +83,6 @@ namespace UnityEngine
         public void SetAsLastSibling() { var s = Siblings; if (s == null) return; s.Remove(this); s.Add(this); }
         public void SetSiblingIndex(int i) { var s = Siblings; if (s == null) return; s.Remove(this); s.Insert(Math.Min(Math.Max(i, 0), s.Count), this); }
         public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
-        public void DetachChildren() { foreach (var c in Children.ToArray()) c.SetParent(null); }
 
         public Transform Find(string path)
         {
@@ -99,7 +94,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
         internal Component FindInChildren(Type type, bool includeInactive)
         {
@@ -131,8 +125,6 @@ namespace UnityEngine
         }
         public Vector3 anchoredPosition3D { get => _localPosition; set => _localPosition = value; }
         public Rect rect => new Rect(-_sizeDelta.x * pivot.x, -_sizeDelta.y * pivot.y, _sizeDelta.x, _sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) => _sizeDelta = axis == Axis.Horizontal ? new Vector2(size, _sizeDelta.y) : new Vector2(_sizeDelta.x, size);
-        public enum Axis { Horizontal, Vertical }
 
         internal void CopyFrom(Transform src)
         {

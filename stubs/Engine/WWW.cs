@@ -20,11 +20,8 @@ namespace UnityEngine
 
         public string url { get; }
         public string error { get; }
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -80,31 +77,13 @@ namespace UnityEngine
         public int bytesDownloaded => isDone ? _bytes.Length : (int)Handed;
         public byte[] bytes => isDone ? _bytes : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public AudioClip GetAudioClip(bool threeD = false, bool stream = false) => AudioClip.FromMp3(Path.GetFileName(url), bytes);
-        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type) => GetAudioClip(threeD, stream);
-        public AudioClip audioClip => GetAudioClip();
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+        public AudioClip GetAudioClip(bool threeD, bool stream) => AudioClip.FromMp3(Path.GetFileName(url), bytes);
         public void Dispose() { }
-    }
-
-    public enum AudioType { UNKNOWN, MPEG, WAV, OGGVORBIS }
-
-    public class WWWForm
-    {
-        readonly StringBuilder _body = new StringBuilder();
-        public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-        public void AddField(string name, string value)
-        {
-            if (_body.Length > 0) _body.Append('&');
-            _body.Append(Uri.EscapeDataString(name)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
-        }
-        public void AddField(string name, int value) => AddField(name, value.ToString());
-        public byte[] data => Encoding.UTF8.GetBytes(_body.ToString());
     }
 }
 
 namespace UnityEngine.Networking
 {
+    /// <summary>Only the namespace is used (a using line).</summary>
     public class UnityWebRequest { }
 }

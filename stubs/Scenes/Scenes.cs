@@ -95,7 +95,6 @@ public static class Make
     {
         var image = Image(name, parent);
         var b = image.gameObject.AddComponent<Button>();
-        b.targetGraphic = image;
         if (target != null) b.onClick.AddPersistentListener(target, method);
         if (label != null) Text("Text", image.gameObject, label);
         return b;
