@@ -37,11 +37,12 @@ public class ContinueController : MonoBehaviour
     }
 
     /// <summary>
-    /// A replay costs one music note, as a play from Home does; without one the player goes Home.
+    /// A replay costs one music note, as a play from Home does; without one, or after the one
+    /// trial of a song still locked, the player goes Home.
     /// </summary>
     public void OnReplay()
     {
-        if (GameValue.MusicNote < 1)
+        if (GameValue.MusicNote < 1 || !DataMusic.isUnlocked(GameValue.CurrentMusicID))
         {
             OnHome();
             return;

@@ -14,13 +14,13 @@ public static class FacebookManager
     private static readonly List<string> PERMISSIONS = new List<string> { "public_profile", "email" };
 
     /// <summary>
-    /// Starts the SDK. A player who signed in before (a stored mail) counts as signed in again,
-    /// with the avatar kept at LocalPathAvatar.
+    /// Starts the SDK. A player who signed in before (a stored username, which log-out clears)
+    /// counts as signed in again, with the avatar kept at LocalPathAvatar.
     /// </summary>
     public static void Init()
     {
         UserLogin.Profile.Email = DataUser.GetMail();
-        UserLogin.Profile.IsValidToFakeLogin = !string.IsNullOrEmpty(UserLogin.Profile.Email);
+        UserLogin.Profile.IsValidToFakeLogin = !string.IsNullOrEmpty(UserLogin.Profile.Username);
         UserLogin.Profile.Avatar = null;
 
         if (UserLogin.Profile.IsValidToFakeLogin && File.Exists(LocalPathAvatar()))

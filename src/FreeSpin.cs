@@ -93,7 +93,6 @@ public class FreeSpin : SingletonMono<FreeSpin>
         {
             int coin = index == 2 ? 50 : index == 3 ? 100 : 500;
             GameValue.Coin += coin;
-            SingletonMono<CoinObject>.Instance.UpdateValue(coin);
             SingletonMono<NotificationObject>.Instance.Show($"You got {coin} coins!");
         }
         else if (index == 5 && locked.Count > 0)

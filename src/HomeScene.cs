@@ -49,6 +49,7 @@ public class HomeScene : SingletonMono<HomeScene>, IEnhancedScrollerDelegate
     void Start()
     {
         scroller.Delegate = this;
+        SingletonMono<AdManager>.Instance.callbackRewarded.AdLoaded = AdAvailable;
 
         // Coming back from another scene the kept clip of the selected song plays again; only the
         // first Home of a run, or a missing clip, loads it.
@@ -171,6 +172,14 @@ public class HomeScene : SingletonMono<HomeScene>, IEnhancedScrollerDelegate
         if (HomeSongSelected.Instance != null)
         {
             HomeSongSelected.Instance.FeelBeat();
+        }
+    }
+
+    private void AdAvailable()
+    {
+        if (HomeSongSelected.Instance != null)
+        {
+            HomeSongSelected.Instance.AdAvailable();
         }
     }
 

@@ -112,6 +112,7 @@ public class PlayCompleteBar : SingletonMono<PlayCompleteBar> {
         _playValue.isAchieved_3_Star = true;
         SfxStarReach(milestone_3_Img);
         character.transform.localPosition = new Vector3(_roadSize_x, 0, 0);
+        roadCurrentCompleteImg.rectTransform.sizeDelta = new Vector2(_roadSize_x, _roadSize_y);
     }
 
     // Update is called once per frame

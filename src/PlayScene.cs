@@ -332,10 +332,10 @@ public class PlayScene : SingletonMono<PlayScene>
     {
         Status = PlayStatus.GAME_OVER;
         _completeBar.Reach_Star_3();
-        SaveCurrentValueStatus();
-        ContinueController.CheckUnlockNextSong();
         if (_isTutorial)
             DataTutorial.SetTutorialPlay(false);
+        SaveCurrentValueStatus();
+        ContinueController.CheckUnlockNextSong();
         SingletonMono<VideoRecorder>.Instance.StopRecord(false);
         _character.WinAnimation(() => PopupSharing.Activate());
     }

@@ -409,13 +409,12 @@ public class SettingController : Popup
                     avatarGo.SetActive(false);
                     logout.SetActive(false);
 
-                    // Profile fields and the stored mail are cleared before the provider logout.
-                    // SNS is left as is, so it still names the provider to sign out of.
+                    // Profile fields are cleared before the provider logout. SNS is left as is, so
+                    // it still names the provider to sign out of.
                     UserLogin.Profile.IsValidToFakeLogin = false;
                     UserLogin.Profile.Avatar = null;
                     UserLogin.Profile.Username = string.Empty;
                     UserLogin.Profile.Email = string.Empty;
-                    DataManager.DataUser.SetMail(string.Empty);
 
                     // The cached avatar file is removed for either provider, using the path from
                     // FacebookManager.

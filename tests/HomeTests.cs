@@ -114,19 +114,27 @@ public class HomeTests
     }
 
     [Fact]
-    public void AnotherLockedSongGetsOneTrialPlayByAVideo()
+    public void AnotherLockedSongGetsOneTrialPlayByAVideoAndNoReplay()
     {
         using var game = StartHome(true);
         try
         {
             GameValue.MusicNote = 4;
+            DataTutorial.SetTutorialPlay(false);
             game.Run("click Song #2", "wait 0.2", "click Play", "wait 0.1");
             Assert.Contains("WANT TO TRY?", game.Screen());
-            game.Run("click Yes", "wait 1.5");
+            // The next video loads once this one is watched: the play button shows its video face.
+            game.Run("click Yes", "wait 0.5");
+            Assert.True(HomeSongSelected.Instance.playBtn.transform.GetChild(2).gameObject.activeSelf);
+            game.Run("wait 1");
 
             Assert.Equal("Play", game.Scene);
             Assert.Equal(4, GameValue.MusicNote);
             Assert.False(DataMusic.isUnlocked(2));
+
+            game.Run("tap", "wait 5", "click Replay", "wait 0.5");
+            Assert.Equal("Home", game.Scene);
+            Assert.Equal(4, GameValue.MusicNote);
         }
         finally { Ads.RewardedVideoAd.FillOverride = null; }
     }

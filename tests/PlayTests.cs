@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -6,20 +7,22 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class PlayTests
+public class PlayTests : IDisposable
 {
+    public void Dispose() => SyncManager.Email = null;
+
     static float SongTime => SingletonMono<SongManager>.Instance.GetSourceTime();
     static PlayStatus Status => SingletonMono<PlayScene>.Instance.Status;
 
     static float[] Beats(TestGame game) => File.ReadAllLines(Path.Combine(game.DataDir, "Beat", "00_DanceNightAway.txt"))
         .Select(line => float.Parse(line, CultureInfo.InvariantCulture)).ToArray();
 
-    /// <summary>Reaches Home, then opens Play on song 0 as Home's play button does.</summary>
-    static TestGame StartPlay(bool tutorialDone = true)
+    /// <summary>Reaches Home, then opens Play on song 0, tutorial done, as Home's play button does.</summary>
+    static TestGame StartPlay()
     {
         var game = new TestGame();
         Assert.True(game.WaitFor(() => game.Scene == "Home"));
-        if (tutorialDone) DataTutorial.SetTutorialPlay(false);
+        DataTutorial.SetTutorialPlay(false);
         LoadPlay(game);
         return game;
     }
@@ -74,6 +77,8 @@ public class PlayTests
     {
         using var game = StartPlay();
         WinSong(game);
+        var bar = PlayCompleteBar.Instance;
+        Assert.Equal(bar.roadBgImg.rectTransform.sizeDelta.x, bar.roadCurrentCompleteImg.rectTransform.sizeDelta.x);
         game.Run("click Home", "wait 0.5");
         Assert.Equal("Home", game.Scene);
         var home = game.Screen();
@@ -174,7 +179,14 @@ public class PlayTests
     [Fact]
     public void TheFirstPlayRunsTheTutorialOnceAndTheSecondHasNone()
     {
-        using var game = StartPlay(tutorialDone: false);
+        string store = Directory.CreateTempSubdirectory("game-store").FullName;
+        Environment.SetEnvironmentVariable("GAME_STORE_DIR", store);
+        Environment.SetEnvironmentVariable("GAME_GOOGLE_USER", "Ann Lee <ann@mail.example>");
+        using var game = new TestGame();
+        Assert.True(game.WaitFor(() => game.Scene == "Home"));
+        game.Run("wait 0.1", "click Settings", "click Google", "wait 1");
+        Environment.SetEnvironmentVariable("GAME_GOOGLE_USER", null);
+        LoadPlay(game);
         var beats = Beats(game);
         game.Run("tap");
         Assert.Equal(PlayStatus.TUTORIAL, Status);
@@ -186,7 +198,7 @@ public class PlayTests
         PlayNodes(game, 0, beats.Length - 1);
         game.Run("wait 5");
         Assert.False(DataTutorial.GetTutorialPlay());
-        Assert.True(UserModel.Instance.is_done_tutorial);
+        Assert.Contains("\"is_done_tutorial\":true", File.ReadAllText(Path.Combine(store, "ann@mail.example.json")));
 
         game.Run("click Home", "wait 0.5");
         LoadPlay(game);

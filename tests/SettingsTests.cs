@@ -75,7 +75,10 @@ public class SettingsTests : IDisposable
         Assert.False(File.Exists(FacebookManager.LocalPathAvatar()));
         game.Restart();
         OpenSettings(game);
-        Assert.DoesNotContain("Welcome back", game.Screen());
+        var screen = game.Screen();
+        Assert.DoesNotContain("Welcome back", screen);
+        Assert.Contains("Text: Facebook", screen);
+        Assert.Contains("Text: Google", screen);
     }
 
     [Fact]
@@ -107,7 +110,7 @@ public class SettingsTests : IDisposable
         second.Run("click Google", "wait 0.5");
         Assert.Contains("Syncing your data...", second.Screen());
         second.Run("wait 3");
-        Assert.Equal(120, GameValue.Coin);
+        Assert.Contains("Coin Text: 120", second.Screen());
         Assert.Equal(7, GameValue.MusicNote);
         Assert.True(DataManager.DataMusic.isUnlocked(2) && DataManager.DataMusic.isFavorite(2));
         Assert.Equal(3, DataManager.DataMusic.GetStarAchieved(2));

@@ -28,13 +28,15 @@ public class ShopTests
 
         game.Run("click Unlock");
         Assert.True(GesturesDisabled);
-        Assert.Equal(400, GameValue.Coin);
+        Assert.Contains("Text: -600", game.Screen());
         Assert.True(DataCharacter.isUnlocked(3));
         Assert.Equal(3, GameValue.CharacterSelected);
 
         game.Run("wait 1.5");
         Assert.False(GesturesDisabled);
-        Assert.DoesNotContain("Price: 600", game.Screen());
+        var screen = game.Screen();
+        Assert.DoesNotContain("Price: 600", screen);
+        Assert.Contains("Coin Text: 400", screen);
         game.Run("click Back", "wait 0.1");
         Assert.Equal("Home", game.Scene);
         GameValue.MusicNote = 1;
