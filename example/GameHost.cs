@@ -29,6 +29,7 @@ public class GameHost
             case "screen": Screen(); break;
             case "call": Call(words.Skip(1).ToArray()); break;
             case "click": Click(string.Join(" ", words.Skip(1))); break;
+            case "type": Type(words.Skip(1).ToArray()); break;
             case "tap": Input.Press(); Runtime.Frames(1); Input.Release(); break;
             case "hold": Input.Press(); break;
             case "release": Input.Release(); break;
@@ -50,7 +51,8 @@ public class GameHost
         }
     }
 
-    /// <summary>Calls a public method of an active script, on the named object where one is given.</summary>
+    /// <summary>Prints what a public property, field or non-void method of an active script returns, on the
+    /// named object where one is given. It only reads: a void method is not run.</summary>
     void Call(string[] words)
     {
         int at = Array.FindIndex(words, w => w.Contains('.') && !w.StartsWith("\""));
@@ -62,12 +64,36 @@ public class GameHost
             var target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
                 .FirstOrDefault(m => m.GetType().Name == parts[0] && m.isActiveAndEnabled && (objectName == "" || m.gameObject.name == objectName));
             if (target == null) { Debug.Log("No active " + parts[0] + (objectName == "" ? "" : " on " + objectName)); return; }
-            var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .First(m => m.Name == parts[1] && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
-            var ps = method.GetParameters();
-            var values = ps.Select((p, i) => i < args.Length ? Convert.ChangeType(args[i].Trim('"'), p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
-            var result = method.Invoke(target, values);
-            if (method.ReturnType != typeof(void)) Debug.Log(parts[1] + " = " + result);
+            object result;
+            switch (target.GetType().GetMember(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public).FirstOrDefault(m => m is not MethodInfo method || method.ReturnType != typeof(void)))
+            {
+                case PropertyInfo property: result = property.GetValue(target); break;
+                case FieldInfo field: result = field.GetValue(target); break;
+                case MethodInfo method:
+                    var ps = method.GetParameters();
+                    result = method.Invoke(target, ps.Select((p, i) => i < args.Length ? Convert.ChangeType(args[i].Trim('"'), p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray());
+                    break;
+                default: Debug.Log("No value " + parts[1] + " to read on " + parts[0]); return;
+            }
+            Debug.Log(parts[1] + " = " + result);
+        });
+    }
+
+    /// <summary>A player's typing: the rest of the line after the object's name becomes the text of the
+    /// active, interactable InputField on that object.</summary>
+    void Type(string[] words)
+    {
+        Runtime.Run(() =>
+        {
+            var fields = UnityEngine.Object.FindObjectsOfType<InputField>().Where(f => f.isActiveAndEnabled && f.interactable).ToList();
+            for (int n = words.Length; n > 0; n--)
+            {
+                var field = fields.FirstOrDefault(f => f.gameObject.name == string.Join(" ", words.Take(n)));
+                if (field == null) continue;
+                field.text = string.Join(" ", words.Skip(n));
+                return;
+            }
+            Debug.Log("No active input field " + string.Join(" ", words));
         });
     }
 

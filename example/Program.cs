@@ -1,8 +1,8 @@
 // The host: plays Unity's part for the game. It starts the replacement web servers (unless GAME_WEB names
 // others), loads the first scene, "Loading", then reads typed commands from standard input or from the
 // file named on the command line, one a line:
-//   wait S | screen | call [OBJECT] Component.Method [args] | click OBJECT | tap | hold | release
-//   pause | resume | quit
+//   wait S | screen | call [OBJECT] Component.Member [args] (reads a value; runs no void method)
+//   click OBJECT | type OBJECT text | tap | hold | release | pause | resume | quit
 using System;
 using System.IO;
 

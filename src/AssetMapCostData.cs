@@ -2,6 +2,5 @@ using System;
 
 [Serializable]
 public class AssetMapCostData {
-    public int id;
     public int cost;
 }

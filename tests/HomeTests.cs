@@ -25,7 +25,7 @@ public class HomeTests
         DataMusic.SetUnlock(2, true);
         DataMusic.SetStarAchieved(2, 2);
         DataMusic.SetSongAccuracy(2, 87);
-        game.Run("call HomeScene.ReloadScrollData", "wait 0.1");
+        game.Run("click All Tracks", "wait 0.1");
 
         HomeSong locked = Cell<HomeSong>(1), song = Cell<HomeSong>(2);
         var home = HomeScene.Instance;
@@ -59,6 +59,9 @@ public class HomeTests
     public void FavouriteTogglesAndUnfavouringInFavouritesTakesTheSongOut()
     {
         using var game = StartHome();
+        // The star that rises every 2 s from the button of a song not yet a favourite is removed after its rise.
+        game.Run("wait 10");
+        Assert.InRange(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Count(i => i.name.StartsWith("Favorite Up")), 0, 1);
         game.Run("click Favorite", "wait 0.1");
         Assert.True(DataMusic.isFavorite(0));
 

@@ -6,18 +6,12 @@ using Xunit;
 public class LoadingTests
 {
     [Fact]
-    public void StartShowsLoadingAtZeroPercentWithPlaceholderSongs()
+    public void FirstStartDownloadsEverySongWithRisingProgressThenOpensHome()
     {
         using var game = new TestGame();
         Assert.Equal("Loading", game.Scene);
         Assert.Contains("Download Text: 0%", game.Screen());
         Assert.Equal(100, MusicModel.List.Count);
-    }
-
-    [Fact]
-    public void FirstStartDownloadsEverySongWithRisingProgressThenOpensHome()
-    {
-        using var game = new TestGame();
         game.Run("wait 0.15");
         var percent = int.Parse(Regex.Match(game.Screen(), @"Download Text: (\d+)%").Groups[1].Value);
         Assert.InRange(percent, 1, 99);
@@ -34,9 +28,10 @@ public class LoadingTests
             Assert.True(File.Exists(Path.Combine(game.DataDir, "Beat", song + ".txt")));
         }
 
+        int restart = game.Output.Length;
         game.Restart();
         Assert.True(game.WaitFor(() => game.Scene == "Home", 10));
-        Assert.DoesNotContain("Start Downloading", game.Output.Substring(game.Output.LastIndexOf("Download Complete")));
+        Assert.DoesNotContain("Start Downloading", game.Output.Substring(restart));
     }
 
     [Fact]

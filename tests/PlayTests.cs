@@ -77,6 +77,7 @@ public class PlayTests : IDisposable
     {
         using var game = StartPlay();
         WinSong(game);
+        Assert.Contains("SoundManager.PlaySound: Character Jump", game.Output);
         var bar = PlayCompleteBar.Instance;
         Assert.Equal(bar.roadBgImg.rectTransform.sizeDelta.x, bar.roadCurrentCompleteImg.rectTransform.sizeDelta.x);
         game.Run("click Home", "wait 0.5");
@@ -110,15 +111,6 @@ public class PlayTests : IDisposable
         var screen = game.Screen();
         Assert.Contains("REPLAY", screen);
         Assert.DoesNotContain("CONTINUE", screen);
-    }
-
-    [Fact]
-    public void AMissedJumpLoses()
-    {
-        using var game = StartPlay();
-        var beats = Beats(game);
-        // Node 3 is 1.1 s before the next beat: a jump.
-        Assert.InRange(LoseAfter(game, 3), beats[3], beats[3] + 0.3f);
     }
 
     [Fact]

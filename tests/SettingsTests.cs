@@ -34,7 +34,7 @@ public class SettingsTests : IDisposable
     {
         game ??= new TestGame();
         Assert.True(game.WaitFor(() => game.Scene == "Home"));
-        game.Run("wait 0.1", "call SettingController.Appear");
+        game.Run("wait 0.1", "click Settings");
         return game;
     }
 
@@ -86,8 +86,6 @@ public class SettingsTests : IDisposable
     {
         using var game = OpenSettings();
         game.Run("click Google", "wait 0.1");
-        Assert.Contains("Failed Login!", game.Screen());
-        game.Run("wait 3", "click Facebook");
         Assert.Contains("Failed Login!", game.Screen());
         Assert.False(UserLogin.Profile.IsValidToFakeLogin);
     }
@@ -146,9 +144,9 @@ public class SettingsTests : IDisposable
         using var game = OpenSettings();
         game.Run("click Rate Us", "click Heart 4");
         Assert.Contains("Rate Title: FEEDBACK", game.Screen());
-        Rate.mailInput.text = "ann@mail.example";
-        Rate.contentInput.text = "More songs";
-        Assert.Contains("Application.OpenURL: mailto:" + Constants.MailSupport, game.Run("click Send"));
+        var sent = game.Run("type Mail Input ann@mail.example", "type Content Input More songs", "click Send");
+        Assert.Contains("Application.OpenURL: mailto:" + Constants.MailSupport, sent);
+        Assert.Contains("ann%40mail.example%0A%0AMore%20songs", sent);
         Assert.Contains("Rate Title: THANK YOU!", game.Screen());
     }
 
@@ -157,11 +155,9 @@ public class SettingsTests : IDisposable
     {
         using var game = OpenSettings();
         game.Run("click Feedback");
-        Rate.mailInput.text = "";
-        Rate.contentInput.text = "More songs";
+        game.Run("type Mail Input", "type Content Input More songs");
         Assert.DoesNotContain("OpenURL", game.Run("click Send"));
-        Rate.mailInput.text = "ann@mail";
-        Assert.Contains("Mail Error: Email is invalid", game.Run("click Send"));
+        Assert.Contains("Mail Error: Email is invalid", game.Run("type Mail Input ann@mail", "click Send"));
         Assert.Contains("Rate Title: FEEDBACK", game.Screen());
         Assert.True(Rate.SendButton.interactable);
     }

@@ -53,7 +53,7 @@ public class ShopTests
         Assert.Contains("Not Enough Coin: You Have not enough <color=#f7e49d>600</color>", screen);
         Assert.DoesNotContain("Text: 600", screen);
 
-        game.Run("call ShopCharacterScene.OnUnlock");
+        Runtime.Run(() => SingletonMono<ShopCharacterScene>.Instance.OnUnlock());
         Assert.Equal(100, GameValue.Coin);
         Assert.False(DataCharacter.isUnlocked(3));
         Assert.Equal(-1, GameValue.CharacterSelected);

@@ -65,7 +65,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -78,7 +77,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => !_destroyed && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -96,8 +94,7 @@ namespace UnityEngine
             c._gameObject = this;
             _components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1 })
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             Runtime.ComponentAdded(c);
             return c;
         }
@@ -134,9 +131,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
     }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
 
@@ -149,9 +145,7 @@ namespace UnityEngine
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -183,10 +177,6 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(Coroutine co) { if (co != null) { co.Stop(); _coroutines.Remove(co); } }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in _coroutines.ToArray()) if (co.Root == routine) StopCoroutine(co);
-        }
         public void StopAllCoroutines()
         {
             foreach (var co in _coroutines.ToArray()) co.Stop();
@@ -195,7 +185,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Runtime.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Runtime.CancelInvoke(this, methodName);
 
     }

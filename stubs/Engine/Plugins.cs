@@ -214,14 +214,6 @@ namespace Assets.SimpleAndroidNotifications
     public static class NotificationManager
     {
         public static void SendCustom(NotificationParams p) => Debug.Log($"NotificationManager.SendCustom: in {p.Delay.TotalSeconds:F0} s \"{p.Title}\" \"{p.Message}\"");
-        public static int Send(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon icon = NotificationIcon.Bell)
-        { SendCustom(new NotificationParams { Delay = delay, Title = title, Message = message }); return 0; }
         public static void CancelAll() => Debug.Log("NotificationManager.CancelAll");
-        public static void Cancel(int id) => Debug.Log("NotificationManager.Cancel: " + id);
     }
-}
-
-namespace Facebook.Unity
-{
-    public enum HttpMethod { GET, POST }
 }

@@ -171,6 +171,7 @@ namespace UnityEngine
                 Call(mb, "Awake");
                 if (mb.isActiveAndEnabled && !mb._destroyed) Call(mb, "OnEnable");
             }
+            else if (c is Animator { DefaultState: not null } animator) animator.Play(animator.DefaultState);
         }
         internal static void HierarchyActiveChanged(GameObject go, bool wasActive)
         {

@@ -1,7 +1,7 @@
-// Stand-ins for the sign-in services (Google Sign-In and the Facebook SDK): no real account service is
-// reached. The account signed in is the one named in GAME_GOOGLE_USER / GAME_FACEBOOK_USER, as
-// "Name <mail>"; unset, sign-in fails. Each prints what it is asked to do. The avatar address points at
-// the replacement web server (GAME_WEB), which serves a PNG for it.
+// Stand-ins for the sign-in services (Google Sign-In, and the Facebook SDK's FB with its HttpMethod): no
+// real account service is reached. The account signed in is the one named in GAME_GOOGLE_USER /
+// GAME_FACEBOOK_USER, as "Name <mail>"; unset, sign-in fails. Each prints what it is asked to do. The
+// avatar address points at the replacement web server (GAME_WEB), which serves a PNG for it.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -23,7 +23,6 @@ namespace Google
         public string Email { get; internal set; }
         public string GivenName { get; internal set; }
         public string UserId { get; internal set; }
-        public string IdToken { get; internal set; }
         public Uri ImageUrl { get; internal set; }
     }
 
@@ -52,7 +51,6 @@ namespace Google
                 GivenName = account.Name.Split(' ')[0],
                 Email = account.Mail,
                 UserId = account.Id,
-                IdToken = "token-" + account.Id,
                 ImageUrl = new Uri("https://avatars.example/avatar/" + account.Id + ".png")
             });
         }
@@ -62,6 +60,8 @@ namespace Google
 
 namespace Facebook.Unity
 {
+    public enum HttpMethod { GET, POST }
+
     public delegate void InitDelegate();
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 

@@ -123,7 +123,6 @@ namespace UnityEngine
             get => new Vector2(_localPosition.x, _localPosition.y) - AnchorCentre;
             set { var c = AnchorCentre; _localPosition = new Vector3(value.x + c.x, value.y + c.y, _localPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get => _localPosition; set => _localPosition = value; }
         public Rect rect => new Rect(-_sizeDelta.x * pivot.x, -_sizeDelta.y * pivot.y, _sizeDelta.x, _sizeDelta.y);
 
         internal void CopyFrom(Transform src)

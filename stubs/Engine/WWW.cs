@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine's WWW: the HTTP request is made for real, at once, when the object is
-// made. Every https://*.example/ address is sent to the origin in GAME_WEB instead (the replacement
-// servers), file:// reads a local file, and with GAME_OFFLINE set every request fails. The answer is then
-// handed over at a simulated 1 MB a second of the game's clock, so progress rises while a yield waits on it.
+// Stand-in for the Unity engine's WWW, and for UnityWebRequest, whose namespace a script names: the HTTP
+// request is made for real, at once, when the object is made. Every https://*.example/ address is sent to
+// the origin in GAME_WEB instead (the replacement servers), file:// reads a local file, and with
+// GAME_OFFLINE set every request fails. The answer is then handed over at a simulated 1 MB a second of the
+// game's clock, so progress rises while a yield waits on it.
 using System;
 using System.Collections.Generic;
 using System.IO;

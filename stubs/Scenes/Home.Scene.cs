@@ -1,5 +1,5 @@
 // Stand-in for the "Home" scene file: the song list with its two cell prefabs, the tabs, the top bar
-// buttons, the coins, the theme colours and the song player with its beat listener.
+// buttons, the coins, the theme colours, the song player with its beat listener and the favourite star.
 using AudioVisualizer;
 using EnhancedUI.EnhancedScroller;
 using TMPro;
@@ -49,7 +49,7 @@ public static class HomeSceneFile
         home.sprStarOuterGlowDisable = Make.Sprite();
         home.sprStarFavoriteEnable = Make.Sprite();
         home.sprStarFavoriteDisable = Make.Sprite();
-        home.preFavoriteUp = Runtime.MakePrefab(Make.Image("Favorite Up", null).gameObject);
+        home.preFavoriteUp = Runtime.MakePrefab(FavoriteUp());
         home.preHomeSong = Runtime.MakePrefab(HomeSongCell()).GetComponent<HomeSong>();
         home.preHomeSongSelected = Runtime.MakePrefab(HomeSongSelectedCell()).GetComponent<HomeSongSelected>();
         home.scroller = Make.Add<EnhancedScroller>("Scroller", canvas);
@@ -65,6 +65,16 @@ public static class HomeSceneFile
         PopupsFile.Build(canvas);
         SettingsPopupFile.Build(canvas);
         HomeRewardsFile.Build(canvas);
+    }
+
+    /// <summary>The star that rises from the favourite button; its animation ends by removing it.</summary>
+    static GameObject FavoriteUp()
+    {
+        var star = Make.Image("Favorite Up", null).gameObject;
+        star.AddComponent<AutoDestroy>();
+        var animator = star.AddComponent<Animator>();
+        animator.RegisterState(animator.DefaultState = "Favorite Up", (1f, "DestroyMyself"));
+        return star;
     }
 
     static GameObject HomeSongCell()

@@ -62,8 +62,8 @@ public static class ShopCharacterFile
     {
         var root = Make.Obj("Character #" + id);
         var character = root.AddComponent<Character>();
-        root.AddComponent<Animator>().RegisterState("Character Win", (0.3f, "ShowMusicNoteWinEffect"),
-            (0.5f, "CountWinAnimation"), (1f, "CountWinAnimation"), (1.5f, "CountWinAnimation"));
+        root.AddComponent<Animator>().RegisterState("Character Win", (0.2f, "JumpSound"), (0.3f, "ShowMusicNoteWinEffect"),
+            (0.5f, "CountWinAnimation"), (0.7f, "JumpSound"), (1f, "CountWinAnimation"), (1.2f, "JumpSound"), (1.5f, "CountWinAnimation"));
         character.shadow = Make.Image("Shadow", root).gameObject;
         if (physics)
         {
