@@ -5,8 +5,8 @@ using EazyTools.SoundManager;
 /// <summary>
 /// The player's running values. Coin, MusicNote, CharacterSelected and the three settings are kept
 /// in PlayerPrefs, read afresh on every get, and mirrored by UserModel; each change of Coin is
-/// handed to the live CoinObject, which counts to it; CurrentMusicID and
-/// CurrentClip hold the song being previewed for this run only (-1 and null until one is chosen).
+/// handed to the live CoinObject, which counts to it. CurrentMusicID and CurrentClip hold the song
+/// being previewed for this run only (-1 and null until one is chosen).
 /// Sound off silences the sound plug-in, from the start of a run on; music off mutes SongManager.
 /// </summary>
 public static class GameValue {

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The signed change ("+50", "-300") CoinObject shows for each change of the coins: it rises and fades over one second, then is destroyed.
+/// The signed change ("+50", "-300") CoinObject shows for each change of the coins: it rises and
+/// fades over one second, then is destroyed.
 /// </summary>
 public class PlusCoin : MonoBehaviour
 {
