@@ -80,6 +80,7 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
         if (www.error != null)
         {
             Debug.LogError("AssetsDownload - GetJsonMusicData: " + www.error);
+            www.Dispose();
 
             //Get From Local if Available
             if (checkJsonAvailable())
@@ -487,7 +488,7 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
 
             Debug.Log("DownloadAssets - Download Complete URL: " + data.URL);
 
-            if (www.bytesDownloaded > 0)
+            if (www.error == null && www.bytesDownloaded > 0)
             {
                 _fileDownloadedSuccess++;
                 // Completed bytes count what was actually received, not the size declared in the
@@ -502,8 +503,8 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
             }
             else
             {
-                // The first file that returns no bytes ends the loop; later files are not tried
-                // and the fail callback follows.
+                // The first file that fails or returns no bytes ends the loop; later files are
+                // not tried and the fail callback follows.
                 break;
             }
         }

@@ -432,7 +432,7 @@ public static class Constants {
 
     #region Free Rewards
     private const int Default_FreeSpin_MinuteCountdown_Max = 15;
-    private static int _FreeSpin_MinuteCountdown_Max = Default_FreeSpin_MinuteCountdown_Max;
+    private static int _FreeSpin_MinuteCountdown_Max = 0;
 
     public static int FreeSpin_MinuteCountdown_Max {
         get {
@@ -452,7 +452,7 @@ public static class Constants {
     }
 
     private const int Default_FreeGift_MinuteCountdown_Max = 15;
-    private static int _FreeGift_MinuteCountdown_Max = Default_FreeGift_MinuteCountdown_Max;
+    private static int _FreeGift_MinuteCountdown_Max = 0;
 
     public static int FreeGift_MinuteCountdown_Max {
         get {

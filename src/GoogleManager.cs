@@ -32,17 +32,17 @@ public static class GoogleManager
     }
     public static void Login(Action successCallback, Action errorCallback = null)
     {
+        if (configuration == null)
+        {
+            Init();
+        }
+
         GoogleSignIn.Configuration = configuration;
         GoogleSignIn.Configuration.UseGameSignIn = false;
         GoogleSignIn.Configuration.RequestIdToken = true;
 
         _callbackLoginSuccess = successCallback;
         _callbackLoginFail = errorCallback;
-
-        if (configuration == null)
-        {
-            Init();
-        }
 
         GoogleSignIn.DefaultInstance.SignIn().ContinueWith(OnAuthenticationFinished);
     }
@@ -144,7 +144,7 @@ public static class GoogleManager
             return;
         }
 
-        if (_task != null && !string.IsNullOrEmpty(_task.Result.ImageUrl.AbsoluteUri))
+        if (_task != null && !string.IsNullOrEmpty(_task.Result.ImageUrl?.AbsoluteUri))
         {
             SingletonMono<GameManager>.Instance.StartCoroutine(MonoHelper.DownloadTexture(_task.Result.ImageUrl.AbsoluteUri, delegate (Texture2D res)
             {

@@ -35,10 +35,14 @@ public class LoadingScene : SingletonMono<LoadingScene>
 
     void Start()
     {
-        // Clears the unlock flags of characters 0 to 12 on every launch.
-        for (int i = 0; i < 13; i++)
+        // Clears the unlock flags of characters 0 to 12 on the launches before the first download
+        // is done, so what a player buys later is kept.
+        if (!DataHelper.GetBool(key_download_done_first_time, false))
         {
-            DataCharacter.SetUnlock(i, false);
+            for (int i = 0; i < 13; i++)
+            {
+                DataCharacter.SetUnlock(i, false);
+            }
         }
 
         // Keeps the screen awake while downloading or loading.
@@ -102,10 +106,15 @@ public class LoadingScene : SingletonMono<LoadingScene>
             SceneManager.LoadScene("Home");
         };
 
-        // A failure is only logged. The screen stays on its last progress value.
+        // A failure keeps the last progress value and asks for a retry; the popup quits the
+        // application when confirmed, and the next launch downloads the missing files again.
         SingletonPersistent<AssetsDownload>.Instance.CallbackDownloadFail = () =>
         {
             Debug.LogError("LoadingScene - CallbackDownload: Fail");
+            PopupConfirm.ActiveOK("SOMETHING WRONG", "We cannot start game now, please retry! <sprite=15>", () =>
+            {
+                Application.Quit();
+            }, string.Empty);
         };
 
         SingletonPersistent<AssetsDownload>.Instance.CallbackDownloadNoNeed = () =>

@@ -3,6 +3,7 @@ using System.Collections;
 using DataManager;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine.Events;
@@ -16,7 +17,7 @@ public static class SyncManager {
     static UserModel _model_from_server = new UserModel();
 
     static void AskSync (bool isSyncFull, UnityAction callbackSyncDone = null) {
-        SyncAndShow (true, callbackSyncDone);
+        SyncAndShow (isSyncFull, callbackSyncDone);
     }
 
     static void SyncAndShow (bool isMerge, UnityAction callbackSyncDone = null) {
@@ -77,7 +78,7 @@ public static class SyncManager {
             CoinObject.IgnoreSoundOneTime = true;
         }
         GameValue.Coin = currentData.coin;
-        int count = currentData.level_music.Count;
+        int count = Math.Min (currentData.level_music.Count, _model_from_server.level_music.Count);
         UserModelMusic currentMusic;
         UserModelMusic serverMusic;
         for (int i = 0; i < count; i++) {
@@ -217,7 +218,7 @@ public static class SyncManager {
                     PushInstantUpdateData ();
                 } else if (!isTimeUpdatedEmpty && !isTokenEmpty) {
                     DateTime dt;
-                    if (DateTime.TryParse (_model_from_server.time_updated, out dt)) {
+                    if (DateTime.TryParse (_model_from_server.time_updated, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt)) {
                         if (DateTime.Now > dt) {
                             CheckToken ();
 
@@ -274,7 +275,7 @@ public static class SyncManager {
             if (CheckEmailValid () && Application.internetReachability != NetworkReachability.NotReachable) {
                 CheckToken ();
                 if (Token == _model_from_server.token) {
-                    UserModel.Instance.time_updated = DateTime.Now.ToString ();
+                    UserModel.Instance.time_updated = DateTime.Now.ToString (CultureInfo.InvariantCulture);
                     UserModel.Instance.token = Token;
                     AwsS3Manager.Instance.PostDataSync (Email, () => {
                         UserModel.IsDataChanged = false;
@@ -287,7 +288,7 @@ public static class SyncManager {
     private static void PushInstantUpdateData () {
         if (CheckEmailValid () && Application.internetReachability != NetworkReachability.NotReachable) {
             CheckToken ();
-            UserModel.Instance.time_updated = DateTime.Now.ToString ();
+            UserModel.Instance.time_updated = DateTime.Now.ToString (CultureInfo.InvariantCulture);
             UserModel.Instance.token = Token;
             _model_from_server.token = Token;
             AwsS3Manager.Instance.PostDataSync (Email, () => {
@@ -314,6 +315,7 @@ public static class SyncManager {
                 }
             }
         }
+        www.Dispose ();
     }
 
     private static bool CheckEmailValid () {

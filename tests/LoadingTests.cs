@@ -35,6 +35,29 @@ public class LoadingTests
     }
 
     [Fact]
+    public void AFailedDownloadAsksForARetryAndTheNextStartFetchesTheFileAgain()
+    {
+        var served = Path.Combine(WebServer.DataFolder, "game-assets", "beat_text", "02_MorningRun.txt");
+        File.Move(served, served + ".away");
+        TestGame game;
+        try
+        {
+            game = new TestGame();
+            Assert.True(game.WaitFor(() => game.Screen().Contains("Title: SOMETHING WRONG"), 10));
+            game.Run("click OK");
+            Assert.True(game.Host.Quit);
+        }
+        finally { File.Move(served + ".away", served); }
+
+        using (game)
+        {
+            game.Restart();
+            Assert.True(game.WaitFor(() => game.Scene == "Home", 10));
+            Assert.Equal(File.ReadAllText(served), File.ReadAllText(Path.Combine(game.DataDir, "Beat", "02_MorningRun.txt")));
+        }
+    }
+
+    [Fact]
     public void OfflineWithACachedConfigStartsFromIt()
     {
         using var game = new TestGame();

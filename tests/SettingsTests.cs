@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using EazyTools.SoundManager;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -101,17 +103,44 @@ public class SettingsTests : IDisposable
             DataManager.DataMusic.SetUnlock(2, true);
             DataManager.DataMusic.SetFavorite(2, true);
             DataManager.DataMusic.SetStarAchieved(2, 3);
-            first.Run("click Google", "wait 1");
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            try { first.Run("click Google", "wait 1"); }
+            finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
         }
 
+        // A device that never uploaded takes the whole save, even a lower coin count, on another locale.
         using var second = OpenSettings();
-        second.Run("click Google", "wait 0.5");
+        GameValue.Coin = 500;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { second.Run("click Google", "wait 0.5"); }
+        finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
         Assert.Contains("Syncing your data...", second.Screen());
         second.Run("wait 3");
         Assert.Contains("Coin Text: 120", second.Screen());
         Assert.Equal(7, GameValue.MusicNote);
         Assert.True(DataManager.DataMusic.isUnlocked(2) && DataManager.DataMusic.isFavorite(2));
         Assert.Equal(3, DataManager.DataMusic.GetStarAchieved(2));
+    }
+
+    [Fact]
+    public void AnOlderSaveWithFewerSongsFromAnotherDeviceIsMerged()
+    {
+        SetUser(Ann);
+        using var game = OpenSettings();
+        game.Run("click Google", "wait 1");
+        var file = Path.Combine(Environment.GetEnvironmentVariable("GAME_STORE_DIR"), "ann@mail.example.json");
+        var save = JObject.Parse(File.ReadAllText(file));
+        save["level_music"] = new JArray(save["level_music"][0]);
+        save["coin"] = 900;
+        save["item_character"][2]["is_unlocked"] = true;
+        save["token"] = "another-device";
+        File.WriteAllText(file, save.ToString());
+
+        game.Restart();
+        OpenSettings(game);
+        game.Run("wait 3");
+        Assert.Contains("Coin Text: 900", game.Screen());
+        Assert.True(DataManager.DataCharacter.isUnlocked(2));
     }
 
     [Fact]

@@ -43,6 +43,10 @@ public class ShopTests
         game.Run("click Play", "wait 0.5");
         Assert.Equal("Play", game.Scene);
         Assert.Equal(3, PlayCompleteBar.CharacterID);
+
+        game.Restart();
+        Assert.True(game.WaitFor(() => game.Scene == "Home"));
+        Assert.True(DataCharacter.isUnlocked(3));
     }
 
     [Fact]

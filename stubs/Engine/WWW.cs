@@ -2,7 +2,8 @@
 // request is made for real, at once, when the object is made. Every https://*.example/ address is sent to
 // the origin in GAME_WEB instead (the replacement servers), file:// reads a local file, and with
 // GAME_OFFLINE set every request fails. The answer is then handed over at a simulated 1 MB a second of the
-// game's clock, so progress rises while a yield waits on it.
+// game's clock, so progress rises while a yield waits on it. An error status sets error and keeps the
+// body, as Unity's WWW does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,7 +67,7 @@ namespace UnityEngine
             using (var response = _client.Send(request))
             {
                 var bytes = response.Content.ReadAsByteArrayAsync().Result;
-                if (!response.IsSuccessStatusCode) { error = (int)response.StatusCode + " " + response.ReasonPhrase; return new byte[0]; }
+                if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 return bytes;
             }
         }
