@@ -340,7 +340,7 @@ public class Character : MonoBehaviour
     /// </summary>
     public void JumpHold()
     {
-        var scale = transform.localScale;
+        var scale = _tempLocalScale;
 
         trail.Clear();
         foreach (var fx in moveFx)

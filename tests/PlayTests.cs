@@ -123,6 +123,21 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
+    public void AHoldGrowsTheShapeToThreeTimesItsOwnScale()
+    {
+        using var game = StartPlay();
+        var character = UnityEngine.Object.FindObjectOfType<Character>();
+        // A character drawn at half size, as the scene's scale list may give it.
+        character.transform.localScale = Vector3.one * 0.5f;
+        float shape = character.shape.transform.localScale.x;
+        game.Run("tap");
+        PlayNodes(game, 0, 5);
+        At(game, Beats(game)[5], "hold");
+        game.Run("wait 0.3");
+        Assert.Equal(shape * 3f, character.shape.transform.localScale.x, 3);
+    }
+
+    [Fact]
     public void LostAfterTheFirstStarItContinuesFromThatStarAfterAVideo()
     {
         Ads.RewardedVideoAd.FillOverride = "fill";
