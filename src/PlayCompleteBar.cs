@@ -229,6 +229,7 @@ public class PoolElement {
                 GameGO = PathologicalGames.PoolManager.Pools[GetPoolName(Type)].Spawn(SingletonMono<PlayScene>.Instance.preCircleNode).gameObject;
                 GeneralSetup();
                 SetupFor_NOTE_CIRCLE();
+                GameGO.GetComponent<CircleCollider2D>().enabled = true;
                 break;
             case TypePoolObject.CIRLE_RATE_HIT:
                 GameGO = PathologicalGames.PoolManager.Pools[GetPoolName(Type)].Spawn(SingletonMono<PlayScene>.Instance.preCircleNode).gameObject;
@@ -542,8 +543,9 @@ public class PoolElement {
     }
 
     /// <summary>
-    /// The rate-hit setup turns this same pooled prefab into a Filled image, so the type is set
-    /// back to Simple when it is reused as a note.
+    /// The rate-hit setup turns this same pooled prefab into a Filled image without a live
+    /// collider, so the type is set back to Simple, and in the play scene the collider back on,
+    /// when it is reused as a note.
     /// </summary>
     private void SetupFor_NOTE_CIRCLE() {
         // The last sibling draws notes over lines and jumps.
@@ -554,9 +556,9 @@ public class PoolElement {
     }
 
     private void SetupFor_CIRLE_RATE_HIT() {
-        // The rate-hit copy is the note prefab without its collider, so it only draws and is never
-        // hit as a note. Unity destroys the component at the end of the frame, not at once.
-        GameObject.Destroy(GameGO.GetComponent<CircleCollider2D>());
+        // The rate-hit copy is the note prefab with its collider off, so it only draws and is never
+        // hit as a note. The collider stays, for the pool hands this object out as a note again.
+        GameGO.GetComponent<CircleCollider2D>().enabled = false;
         Image image = GameGO.GetComponent<Image>();
         image.type = Image.Type.Filled;
         image.fillClockwise = true;

@@ -138,6 +138,21 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
+    public void ACircleOnceARateHitIsHitAgainAsANote()
+    {
+        using var game = StartPlay();
+        var rate = new PoolElement(TypePoolObject.CIRLE_RATE_HIT);
+        Runtime.Run(() => rate.SpawnGameGO());
+        game.Run("wait 0.1");
+        var circle = rate.GetGameGO(false);
+        var note = new PoolElement(TypePoolObject.NOTE_CIRCLE);
+        Runtime.Run(() => { rate.DespawnGameGO(); note.SpawnGameGO(); });
+        Assert.Same(circle, note.GetGameGO(false));
+        var collider = circle.GetComponent<CircleCollider2D>();
+        Assert.True(collider != null && collider.enabled);
+    }
+
+    [Fact]
     public void LostAfterTheFirstStarItContinuesFromThatStarAfterAVideo()
     {
         Ads.RewardedVideoAd.FillOverride = "fill";
