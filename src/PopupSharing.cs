@@ -21,6 +21,8 @@ public class PopupSharing : Popup
 
     [Header("UI")]
     static PopupSharing _instance;
+    // The callback Deactive hands on to the close animation.
+    Action _callbackDone;
 
     void Start()
     {
@@ -45,6 +47,7 @@ public class PopupSharing : Popup
 
     public static void Deactive(Action callbackDone = null)
     {
+        _instance._callbackDone = callbackDone;
         _instance.Disappear();
     }
 
@@ -79,7 +82,8 @@ public class PopupSharing : Popup
 
         StopAllCoroutines();
         MonoHelper.AnimatePopupClose(this, Background.GetComponent<Image>(), Frame,
-            Frame.GetComponent<CanvasGroup>(), null);
+            Frame.GetComponent<CanvasGroup>(), _callbackDone);
+        _callbackDone = null;
     }
 
     public void DisappearFadeBackground(float duration, Action callback = null)

@@ -40,6 +40,8 @@ public class SettingController : Popup
     public Button facebookBtn;
 
     static SettingController _instance;
+    // The callback Deactive hands on to the close animation.
+    Action _callbackDone;
     /// <summary>
     /// Static, so it stays false for the rest of the process even when the popup is created again.
     /// </summary>
@@ -190,6 +192,7 @@ public class SettingController : Popup
 
     public static void Deactive(Action callbackDone = null)
     {
+        _instance._callbackDone = callbackDone;
         _instance.Disappear();
     }
 
@@ -210,7 +213,8 @@ public class SettingController : Popup
         // Stops any pending coroutines of this popup before the close animation starts.
         StopAllCoroutines();
         MonoHelper.AnimatePopupClose(this, Background.GetComponent<Image>(), Frame,
-            Frame.GetComponent<CanvasGroup>(), null);
+            Frame.GetComponent<CanvasGroup>(), _callbackDone);
+        _callbackDone = null;
     }
 
     public void DisappearFadeBackground(float duration, Action callback = null)

@@ -240,5 +240,10 @@ public class PlayTests : IDisposable
         Assert.Contains("Everyplay.PlayLastRecording: " + file, video);
         Runtime.Run(() => PopupSharing.Activate());
         Assert.Contains("NativeShare.Share: subject=\"Dancing Balls\" text=\"Are you better than me at this game?", game.Run("click Share Score"));
+        // Closed by a caller, the popup runs the caller's callback once it is shut.
+        bool closed = false;
+        Runtime.Run(() => { PopupSharing.Activate(); PopupSharing.Deactive(() => closed = true); });
+        game.Run("wait 0.5");
+        Assert.True(closed);
     }
 }

@@ -54,6 +54,12 @@ public class SettingsTests : IDisposable
         Assert.False(GameValue.SettingSoundAvailable || GameValue.SettingMusicAvailable || GameValue.SettingVibrationAvailable);
         Assert.DoesNotContain("SoundManager.PlaySound", game.Run("click Music"));
         Assert.Contains("Handheld.Vibrate", game.Run("click Vibration"));
+
+        // Closed by a caller, the popup runs the caller's callback once it is shut.
+        bool closed = false;
+        Runtime.Run(() => SettingController.Deactive(() => closed = true));
+        game.Run("wait 0.5");
+        Assert.True(closed);
     }
 
     [Fact]
