@@ -59,14 +59,15 @@ public class HomeSongSelected : EnhancedScrollerCellView
 
         SingletonMono<FitResoHome>.Instance.Fit_HomeSongSelected(this, MusicModel.List[id].Name);
 
+        // Cancelling first keeps repeated binds of the same cell from stacking several 2s
+        // repeats, and a cell reused for another song from keeping the previous song's repeat.
+        CancelInvoke(nameof(ActiveFavoriteAnimation));
+
         //Animation star favorite if song selected
         if (DataMusic.GetSongSelected() == id && !isFavorite)
         {
             ActiveFavoriteAnimation();
 
-            // Cancelling first keeps repeated binds of the same cell from stacking several 2s
-            // repeats.
-            CancelInvoke(nameof(ActiveFavoriteAnimation));
             InvokeRepeating(nameof(ActiveFavoriteAnimation), 2f, 2f);
         }
 

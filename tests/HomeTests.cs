@@ -71,6 +71,15 @@ public class HomeTests
         game.Run("click Favorite", "wait 0.1");
         Assert.False(DataMusic.isFavorite(0));
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<EnhancedUI.EnhancedScroller.EnhancedScrollerCellView>());
+
+        // The selected cell, reused by the scroller for a favourite song, stops the hint of the song it showed.
+        game.Run("click All Tracks", "wait 0.1");
+        DataMusic.SetFavorite(2, true);
+        DataMusic.SetSongSelected(2);
+        var cell = HomeSongSelected.Instance;
+        Runtime.Run(() => cell.BindData(2, 2));
+        game.Run("wait 1.1");
+        Assert.False(game.WaitFor(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Any(i => i.name.StartsWith("Favorite Up")), 3));
     }
 
     [Fact]
