@@ -94,6 +94,9 @@ public class SongManager : SingletonMono<SongManager> {
 			}
 		} else {
 			yield return new WaitForSeconds (duration);
+			if (callack != null) {
+				callack ();
+			}
 		}
 		yield return null;
 	}
@@ -132,6 +135,12 @@ public class SongManager : SingletonMono<SongManager> {
 			}
 		} else {
 			yield return new WaitForSeconds (duration);
+			if (source.isPlaying) {
+				source.Stop ();
+			}
+			if (callback != null) {
+				callback ();
+			}
 		}
 		yield return null;
 	}
@@ -151,6 +160,9 @@ public class SongManager : SingletonMono<SongManager> {
 			}
 		} else {
 			yield return new WaitForSeconds (duration);
+			if (callback != null) {
+				callback ();
+			}
 		}
 		yield return null;
 	}

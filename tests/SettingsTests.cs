@@ -63,6 +63,27 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
+    public void WithMusicOffTheSongFadesStillEndAndCallBack()
+    {
+        using var game = OpenSettings();
+        game.Run("click Music", "click Settings Close", "wait 0.5");
+        Assert.False(GameValue.SettingMusicAvailable);
+        var song = SongManager.Instance;
+        Assert.True(song.source.isPlaying);
+
+        int calls = 0;
+        Runtime.Run(() => { song.increaseVolumeTo(1f, 0.5f, () => calls++); song.decreaseVolumeTo(0f, 0.5f, () => calls++); });
+        game.Run("wait 1");
+        Assert.Equal(2, calls);
+
+        bool stopped = false;
+        Runtime.Run(() => song.StopWithEffect(0.5f, () => stopped = true));
+        game.Run("wait 1");
+        Assert.True(stopped);
+        Assert.False(song.source.isPlaying);
+    }
+
+    [Fact]
     public void FacebookSignInShowsNameAndAvatarAndLastsUntilLogOut()
     {
         SetUser(Ann);
