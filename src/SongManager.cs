@@ -10,6 +10,7 @@ public class SongManager : SingletonMono<SongManager> {
 	public AudioEventListener listener;	
 	public AudioSource source;			
 	Action _callbackWhenFinish;
+	Coroutine _runCallbackFinish;
 	float _lastCurrentTime;
 
 	void Start () {
@@ -34,9 +35,12 @@ public class SongManager : SingletonMono<SongManager> {
 			listener.OnBeat.AddListener (callbackOnBeat);
 		}
 		source.loop = isLoop;
+		if (_runCallbackFinish != null) {
+			StopCoroutine (_runCallbackFinish);
+		}
 		if (callbackWhenFinish != null) {
 			_callbackWhenFinish = callbackWhenFinish;
-			StartCoroutine (RunCallbackFinish (clip.length));
+			_runCallbackFinish = StartCoroutine (RunCallbackFinish (clip.length));
 		}
 	}
 	public void PlayAt (AudioClip clip, bool isLoop, float startAt) {

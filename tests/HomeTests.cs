@@ -83,6 +83,23 @@ public class HomeTests
     }
 
     [Fact]
+    public void PlayingAgainRunsOnlyTheNewFinishTimer()
+    {
+        using var game = StartHome();
+        var song = SongManager.Instance;
+        var clip = GameValue.CurrentClip;
+        var finished = new System.Collections.Generic.List<double>();
+        Runtime.Run(() => song.Play(clip, null, false, () => finished.Add(Runtime.Clock)));
+        game.Run("wait 2");
+        double start = Runtime.Clock;
+        Runtime.Run(() => song.Play(clip, null, false, () => finished.Add(Runtime.Clock)));
+        game.Run("wait " + (clip.length + 2));
+        // The finish callback runs once, a second after the clip played last ends.
+        Assert.Single(finished);
+        Assert.InRange(finished[0] - start, clip.length + 0.9, clip.length + 1.1);
+    }
+
+    [Fact]
     public void PlayOnAnUnlockedSongTakesOneNoteAndLoadsPlay()
     {
         using var game = StartHome();
