@@ -690,7 +690,7 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
       case TypePoolObject.NOTE_CIRCLE:
         go = element.GetGameGO(true).transform;
         go.GetComponent<Image>().sprite = sprMapCircle[_mapIndex];
-        if (element.LocalScale != Vector3.one)
+        if (element.LocalScale.x > 1)
         {
           go.GetComponent<Image>().sprite = sprMapStart[_mapIndex];
         }

@@ -82,7 +82,16 @@ public class ShopTests
         var moveObject = GameObject.Find("Move Object").transform;
         game.Run("wait 2");
         Assert.True(moveObject.localPosition.y < -500);
-        Assert.True(GameObject.Find("Circle Node").transform.childCount > 0);
+        var circles = GameObject.Find("Circle Node").transform;
+        Assert.True(circles.childCount > 0);
+        // The large first and last circles take the start sprite, the others the circle sprite.
+        var scene = SingletonMono<ShopMapScene>.Instance;
+        for (int i = 0; i < circles.childCount; i++)
+        {
+            var circle = circles.GetChild(i);
+            if (circle.gameObject.activeSelf)
+                Assert.Equal(circle.localScale.x > 1 ? scene.sprMapStart[0] : scene.sprMapCircle[0], circle.GetComponent<Image>().sprite);
+        }
 
         // Past the last beat, into the last leg.
         game.Run("wait 20");
