@@ -485,7 +485,7 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
 
     string beatFileText = File.ReadAllText(filename);
 
-    string[] strArray = beatFileText.Split(new char[] { '\n' });
+    string[] strArray = beatFileText.Split(new char[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 
     for (int i = 0; i < strArray.Length; i++)
     {

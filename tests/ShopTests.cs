@@ -96,6 +96,14 @@ public class ShopTests
         // Past the last beat, into the last leg.
         game.Run("wait 20");
         Assert.DoesNotContain("at ShopMapScene", game.Output);
+
+        // A beat file with Windows line endings and a final line break builds the same path.
+        string beats = System.IO.Path.Combine(game.DataDir, "Beat", "00_DanceNightAway.txt");
+        System.IO.File.WriteAllText(beats, System.IO.File.ReadAllText(beats).Replace("\n", "\r\n") + "\r\n");
+        Runtime.Run(() => SceneManager.LoadScene("Shop Map"));
+        game.Run("wait 2");
+        Assert.True(GameObject.Find("Circle Node").transform.childCount > 0);
+        Assert.DoesNotContain("at ShopMapScene", game.Output);
     }
 
     [Fact]
