@@ -28,9 +28,8 @@ public class JumpPoint : MonoBehaviour
 
         if (degreeOfParent < 0)
         {
-            // This negates the current X rather than setting it, so a second call with a negative
-            // angle moves the text back.
-            tapTxt.rectTransform.anchoredPosition = new Vector2(-tapTxt.rectTransform.anchoredPosition.x, tapTxt.rectTransform.anchoredPosition.y);
+            // Sets a negative X, so a second call with a negative angle keeps the text on that side.
+            tapTxt.rectTransform.anchoredPosition = new Vector2(-Mathf.Abs(tapTxt.rectTransform.anchoredPosition.x), tapTxt.rectTransform.anchoredPosition.y);
         }
     }
     #endregion
