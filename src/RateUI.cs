@@ -215,8 +215,8 @@ public class RateUI : MonoBehaviour
         else if (!thereIsInputEmail)
         {
             Debug.Log("Mail Error: Email should not be empty!");
-            contentInput.ActivateInputField();
-            contentInput.Select();
+            mailInput.ActivateInputField();
+            mailInput.Select();
         }
         else if (!thereIsInputContent)
         {
