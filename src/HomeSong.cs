@@ -130,7 +130,8 @@ public class HomeSong : EnhancedScrollerCellView
     public void ChangeColor()
     {
         // Locked rows keep their locked line colours and background, so a theme change skips them.
-        if (isUnlocked)
+        // Song 0 is drawn as unlocked whatever its stored flag, as in BindData.
+        if (isUnlocked || ID == 0)
         {
             int colorIndex = DataBackground.getColor();
 
