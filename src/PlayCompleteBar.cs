@@ -562,7 +562,7 @@ public class PoolElement {
         Image image = GameGO.GetComponent<Image>();
         image.type = Image.Type.Filled;
         image.fillClockwise = true;
-        image.fillOrigin = 2; // Top of a radial fill (Image.Origin360.Top)
+        image.fillOrigin = (int)Image.Origin360.Top;
         image.fillAmount = 0;
         // Starts empty (fillAmount 0), filling clockwise from the top.
         GameGO.transform.SetAsLastSibling(); // Make circle rate display over the circle node

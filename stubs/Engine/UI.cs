@@ -63,7 +63,7 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum OriginVertical { Bottom, Top }
+        public enum Origin360 { Bottom, Right, Top, Left }
         public Sprite sprite;
         public Type type = Type.Simple;
         public float fillAmount = 1f;
