@@ -123,6 +123,36 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
+    public void AHoldGrowsTheShapeToThreeTimesItsOwnScale()
+    {
+        using var game = StartPlay();
+        var character = UnityEngine.Object.FindObjectOfType<Character>();
+        // A character drawn at half size, as the scene's scale list may give it.
+        character.transform.localScale = Vector3.one * 0.5f;
+        float shape = character.shape.transform.localScale.x;
+        game.Run("tap");
+        PlayNodes(game, 0, 5);
+        At(game, Beats(game)[5], "hold");
+        game.Run("wait 0.3");
+        Assert.Equal(shape * 3f, character.shape.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void ACircleOnceARateHitIsHitAgainAsANote()
+    {
+        using var game = StartPlay();
+        var rate = new PoolElement(TypePoolObject.CIRLE_RATE_HIT);
+        Runtime.Run(() => rate.SpawnGameGO());
+        game.Run("wait 0.1");
+        var circle = rate.GetGameGO(false);
+        var note = new PoolElement(TypePoolObject.NOTE_CIRCLE);
+        Runtime.Run(() => { rate.DespawnGameGO(); note.SpawnGameGO(); });
+        Assert.Same(circle, note.GetGameGO(false));
+        var collider = circle.GetComponent<CircleCollider2D>();
+        Assert.True(collider != null && collider.enabled);
+    }
+
+    [Fact]
     public void LostAfterTheFirstStarItContinuesFromThatStarAfterAVideo()
     {
         Ads.RewardedVideoAd.FillOverride = "fill";
@@ -210,5 +240,10 @@ public class PlayTests : IDisposable
         Assert.Contains("Everyplay.PlayLastRecording: " + file, video);
         Runtime.Run(() => PopupSharing.Activate());
         Assert.Contains("NativeShare.Share: subject=\"Dancing Balls\" text=\"Are you better than me at this game?", game.Run("click Share Score"));
+        // Closed by a caller, the popup runs the caller's callback once it is shut.
+        bool closed = false;
+        Runtime.Run(() => { PopupSharing.Activate(); PopupSharing.Deactive(() => closed = true); });
+        game.Run("wait 0.5");
+        Assert.True(closed);
     }
 }

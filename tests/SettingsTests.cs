@@ -56,6 +56,33 @@ public class SettingsTests : IDisposable
         Assert.False(GameValue.SettingSoundAvailable || GameValue.SettingMusicAvailable || GameValue.SettingVibrationAvailable);
         Assert.DoesNotContain("SoundManager.PlaySound", game.Run("click Music"));
         Assert.Contains("Handheld.Vibrate", game.Run("click Vibration"));
+
+        // Closed by a caller, the popup runs the caller's callback once it is shut.
+        bool closed = false;
+        Runtime.Run(() => SettingController.Deactive(() => closed = true));
+        game.Run("wait 0.5");
+        Assert.True(closed);
+    }
+
+    [Fact]
+    public void WithMusicOffTheSongFadesStillEndAndCallBack()
+    {
+        using var game = OpenSettings();
+        game.Run("click Music", "click Settings Close", "wait 0.5");
+        Assert.False(GameValue.SettingMusicAvailable);
+        var song = SongManager.Instance;
+        Assert.True(song.source.isPlaying);
+
+        int calls = 0;
+        Runtime.Run(() => { song.increaseVolumeTo(1f, 0.5f, () => calls++); song.decreaseVolumeTo(0f, 0.5f, () => calls++); });
+        game.Run("wait 1");
+        Assert.Equal(2, calls);
+
+        bool stopped = false;
+        Runtime.Run(() => song.StopWithEffect(0.5f, () => stopped = true));
+        game.Run("wait 1");
+        Assert.True(stopped);
+        Assert.False(song.source.isPlaying);
     }
 
     [Fact]
