@@ -150,25 +150,25 @@ public class Character : MonoBehaviour
     /// </summary>
     void ShopCharacter_Cow_Trail(GameObject cow)
     {
-        float angle = 0f;
+        float x = 0f;
         if (_count_cow_trail == 0)
         {
-            angle = -160.2f;
+            x = -160.2f;
         }
         else if (_count_cow_trail == 1)
         {
-            angle = 0f;
+            x = 0f;
         }
         else
         {
-            angle = 160.2f;
+            x = 160.2f;
         }
         _count_cow_trail++;
         if (_count_cow_trail == 3)
         {
             _count_cow_trail = 0;
         }
-        cow.transform.localPosition = new Vector3(angle, -301f, 0);
+        cow.transform.localPosition = new Vector3(x, -301f, 0);
         LeanTween.moveLocalY(cow.gameObject, 962.3f, 5f).setOnComplete(() =>
         {
             ShopCharacter_Cow_Trail(cow);
@@ -232,7 +232,7 @@ public class Character : MonoBehaviour
         StartCoroutine(MonoHelper.DoSomething(1f, () =>
         {
             SoundManager.PlaySound(SingletonMono<Sounds>.Instance.Character_Dead);
-            LTDescr rotate = LeanTween.rotateZ(gameObject, transform.localEulerAngles.z - 720f, 0.3f).setLoopClamp();
+            LeanTween.rotateZ(gameObject, transform.localEulerAngles.z - 720f, 0.3f).setLoopClamp();
             LeanTween.scale(gameObject, Vector3.zero, 0.5f).setOnComplete(() =>
             {
                 // This also stops the looping spin, which would otherwise keep running.
@@ -303,7 +303,7 @@ public class Character : MonoBehaviour
         newNote.transform.SetAsFirstSibling();
         // Place the note at the avatar's XY relative to the camera, with Z 0.
         newNote.transform.position = new Vector3(transform.position.x, transform.position.y, 0f) - new Vector3(PlayScene.MainCamera.transform.position.x, PlayScene.MainCamera.transform.position.y, 0f);
-        newNote.transform.localScale = Vector3.one * 1;
+        newNote.transform.localScale = Vector3.one;
         newNote.transform.localEulerAngles = Vector3.zero;
     }
     #endregion
@@ -319,7 +319,7 @@ public class Character : MonoBehaviour
         shape.transform.localScale = Vector3.one;
 
         _background.ChangeColor();
-        LeanTween.scale(shape, _tempLocalScale * 3f, 0.2f);
+        LeanTween.scale(shape, _tempLocalScale * JUMP_SCALE, 0.2f);
         StartCoroutine(MonoHelper.DoSomething(0.35f, () =>
         {
             trail.gameObject.SetActive(false);
@@ -340,8 +340,6 @@ public class Character : MonoBehaviour
     /// </summary>
     public void JumpHold()
     {
-        var scale = _tempLocalScale;
-
         trail.Clear();
         foreach (var fx in moveFx)
         {
@@ -349,7 +347,7 @@ public class Character : MonoBehaviour
         }
         _shapeAnimator.enabled = false;
         shape.transform.localScale = Vector3.one;
-        LeanTween.scale(shape, scale * 3f, 0.2f).setOnComplete(() =>
+        LeanTween.scale(shape, _tempLocalScale * JUMP_SCALE, 0.2f).setOnComplete(() =>
         {
             trail.gameObject.SetActive(false);
         });
