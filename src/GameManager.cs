@@ -200,11 +200,9 @@ public class GameManager : SingletonMono<GameManager>
 
             if (_freeSpin_cooldown > 0)
             {
-                // Holds seconds and is compared with the stored cooldown, which also counts
-                // seconds.
-                double totalMinutes = difference.TotalSeconds;
+                double totalSeconds = difference.TotalSeconds;
 
-                if (totalMinutes >= _freeSpin_cooldown)
+                if (totalSeconds >= _freeSpin_cooldown)
                 {
                     FreeSpin.isReady = true;
                     _freeSpin_cooldown = 0;
@@ -222,7 +220,7 @@ public class GameManager : SingletonMono<GameManager>
                 else
                 {
                     FreeSpin.isReady = false;
-                    _freeSpin_cooldown -= (int)totalMinutes;
+                    _freeSpin_cooldown -= (int)totalSeconds;
                     DataTime.SetSpin_Cooldown(_freeSpin_cooldown);
 
                     if (_freeSpin_cooldownCoroutine == null)
@@ -340,9 +338,9 @@ public class GameManager : SingletonMono<GameManager>
 
             if (_freeGift_cooldown > 0)
             {
-                double totalMinutes = difference.TotalSeconds;
+                double totalSeconds = difference.TotalSeconds;
 
-                if (totalMinutes >= _freeGift_cooldown)
+                if (totalSeconds >= _freeGift_cooldown)
                 {
                     FreeGift.isReady = true;
                     _freeGift_cooldown = 0;
@@ -358,7 +356,7 @@ public class GameManager : SingletonMono<GameManager>
                 else
                 {
                     FreeGift.isReady = false;
-                    _freeGift_cooldown -= (int)totalMinutes;
+                    _freeGift_cooldown -= (int)totalSeconds;
                     DataTime.SetGift_Cooldown(_freeGift_cooldown);
 
                     if (_freeGift_cooldownCoroutine == null)
