@@ -16,8 +16,8 @@ public static class SyncManager {
     public static string Token;
     static UserModel _model_from_server = new UserModel();
 
-    static void AskSync (bool isSyncFull, UnityAction callbackSyncDone = null) {
-        SyncAndShow (isSyncFull, callbackSyncDone);
+    static void AskSync (bool isMerge, UnityAction callbackSyncDone = null) {
+        SyncAndShow (isMerge, callbackSyncDone);
     }
 
     static void SyncAndShow (bool isMerge, UnityAction callbackSyncDone = null) {
@@ -355,12 +355,11 @@ public static class SyncManager {
     }
 
     private static string GetDeviceUniqueID () {
-        string vn;
-        vn = SystemInfo.deviceUniqueIdentifier;
-        if (string.IsNullOrEmpty (vn)) {
-            vn = RandomString (20);
+        string id = SystemInfo.deviceUniqueIdentifier;
+        if (string.IsNullOrEmpty (id)) {
+            id = RandomString (20);
         }
-        return vn;
+        return id;
     }
 
     private static string RandomString (int length) {
