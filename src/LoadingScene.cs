@@ -35,11 +35,11 @@ public class LoadingScene : SingletonMono<LoadingScene>
 
     void Start()
     {
-        // Clears the unlock flags of characters 0 to 12 on the launches before the first download
+        // Clears the unlock flag of every character on the launches before the first download
         // is done, so what a player buys later is kept.
         if (!DataHelper.GetBool(key_download_done_first_time, false))
         {
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < Constants.CharacterTotal; i++)
             {
                 DataCharacter.SetUnlock(i, false);
             }
