@@ -56,21 +56,21 @@ public class PopupSharing : Popup
         base.Appear();
 
         // Width over height, so taller screens give smaller values.
-        var deviceRatio = (float)Screen.width / (float)Screen.height;
+        var deviceRatio = (float)Screen.width / Screen.height;
 
-        float sRT = 1;
+        float scale = 1;
         // Narrow screens scale the frame down. For example, 1000x2500 gives 0.4 and a scale of
         // 0.8007802. Any ratio above 0.48649 keeps a scale of 1.
         if (deviceRatio <= 0.46154f)
         {
-            sRT = 0.8007802f;
+            scale = 0.8007802f;
         }
         else if (deviceRatio <= 0.48649f)
         {
-            sRT = 0.8728505f;
+            scale = 0.8728505f;
         }
 
-        Frame.transform.localScale = Vector3.one * sRT;
+        Frame.transform.localScale = Vector3.one * scale;
 
         Background.SetActive(true);
         Frame.SetActive(true);
