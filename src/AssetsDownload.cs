@@ -403,8 +403,7 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
             }
         }
 
-        // The progress reporter only starts when something is queued, so the list it divides by is
-        // never empty there.
+        // The progress reporter only starts when something is queued.
         if (_download_total_size > 0)
         {
             StartCoroutine(DownloadAssets());
@@ -426,8 +425,6 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
 
     IEnumerator DownloadProgress()
     {
-        float range = (float)1 / _list_to_download.Count;
-
         while (true)
         {
             //Done All
@@ -468,7 +465,7 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
     IEnumerator DownloadAssets()
     {
         int length = _list_to_download.Count;
-        int _fileDownloadedSuccess = 0;
+        int file_downloaded_success = 0;
 
         for (int i = 0; i < length; i++)
         {
@@ -490,7 +487,7 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
 
             if (www.error == null && www.bytesDownloaded > 0)
             {
-                _fileDownloadedSuccess++;
+                file_downloaded_success++;
                 // Completed bytes count what was actually received, not the size declared in the
                 // config, so the total is reached only when the two agree.
                 _download_current_size += www.bytesDownloaded;
@@ -510,7 +507,7 @@ public class AssetsDownload : SingletonPersistent<AssetsDownload>
         }
 
         // Success requires every queued file, so a stop partway through always counts as failure.
-        if (_fileDownloadedSuccess == length)
+        if (file_downloaded_success == length)
         {
             if (CallbackDownloadDone != null)
             {

@@ -112,9 +112,9 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
   /// </summary>
   private PoolElement CreateTransformPool(TypePoolObject type)
   {
-    PoolElement PoolElement = new PoolElement(type);
-    _listPoolElement.Add(PoolElement);
-    return PoolElement;
+    PoolElement element = new PoolElement(type);
+    _listPoolElement.Add(element);
+    return element;
   }
 
   /// <summary>
@@ -279,7 +279,7 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
     float currentYPosition = 0;
     bool horizontal = true;
     bool flipObject = false;
-    bool diagonalWay = UnityEngine.Random.Range(0, 2) == 0 ? true : false;
+    bool diagonalWay = UnityEngine.Random.Range(0, 2) == 0;
     float angle = 0f;
     int nodeId = 0;
 
@@ -363,8 +363,6 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
         {
           // The leftover under one full length becomes a masked piece cut to TotalY. It always
           // ends the leg.
-          float remainingYDistance = yDistance;
-
           PoolElement trail = CreateTransformPool(TypePoolObject.LINE_STRAIGHT_MASK);
           trail.LocalScale = Vector3.one;
           trail.LocalPosition = new Vector3(currentXPosition, currentYPosition, 0f);
@@ -533,9 +531,7 @@ public class ShopMapScene : SingletonMono<ShopMapScene>
 
   void Move()
   {
-    int counter = 0;
-
-    MoveNodeMap(counter);
+    MoveNodeMap(0);
 
     string itemFileName = string.Empty;
 
