@@ -30,14 +30,12 @@ public class CoinObject : SingletonMono<CoinObject> {
             StartCoroutine(runScore());
         else
             _isScoreUpdated = true;
-        {
-            GameObject plus_obj = Instantiate(Resources.Load<GameObject>("Prefabs/Common Objects/Coin Plus"));
-            plus_obj.transform.SetParent(this.transform);
-            plus_obj.transform.localScale = Vector3.one;
-            plus_obj.transform.localPosition = Vector3.zero;
-            plus_obj.transform.localEulerAngles = Vector3.zero;
-            plus_obj.GetComponent<PlusCoin>().UpdateValue(value);
-        }
+        GameObject plus_obj = Instantiate(Resources.Load<GameObject>("Prefabs/Common Objects/Coin Plus"));
+        plus_obj.transform.SetParent(this.transform);
+        plus_obj.transform.localScale = Vector3.one;
+        plus_obj.transform.localPosition = Vector3.zero;
+        plus_obj.transform.localEulerAngles = Vector3.zero;
+        plus_obj.GetComponent<PlusCoin>().UpdateValue(value);
     }
 
     IEnumerator runScore()

@@ -20,21 +20,17 @@ public class MusicNoteWin : MonoBehaviour
         {
             tract.Add(i);
         }
-        int j = 0;
         for (int i = 0; i < 8; i++)
         {
             int index = Random.Range(0, tract.Count);
-            array[j] = tract[index];
+            array[i] = tract[index];
             tract.RemoveAt(index);
-            j += 1;
         }
 
-        GameObject note = null;
-        Color color = Color.white;
         for (int i = 0; i < 8; i++)
         {
-            note = Notes[i];
-            color = Colors[array[i]];
+            GameObject note = Notes[i];
+            Color color = Colors[array[i]];
             // Alpha starts at 0. Colours are set before the animator is enabled.
             note.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0);
         }
